@@ -37,10 +37,12 @@ namespace ToolboxConfiguration
 	/// </summary>
 	public enum HoleType
 	{
+		eInvalidHoleType = 0,
 		eCounterbore = 1,
 		eCountersink = 2,
 		eStraightHole = 4,
 		eTappedHole = 8,
 		eTaperTappedHole = 16,
+		eAllHoles = 31,
 	}
 }

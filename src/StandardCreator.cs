@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Data.OleDb;
 using System.Data.SQLite;
+using sldtoolboxdata;
 
 namespace ToolboxConfiguration
 {
