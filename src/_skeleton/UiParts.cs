@@ -18,24 +18,9 @@ using EdmLib;
 
 namespace ToolboxConfiguration
 {
-    public class dataTableError
-    {
-        public dataTableError() { }
-        public void AddError(string p0, string p1, string p2, string p3, string p4) { throw new System.NotImplementedException(); }
-        public void AddError(string p0, string p1, string p2, string p3) { throw new System.NotImplementedException(); }
-        public List<importDataTableErrorItems> ErrorEntries { get; }
-    }
-
     public static class NumberUtil
     {
         public static object ConverToDouble(string p0) { throw new System.NotImplementedException(); }
-    }
-
-    public class EditableTextBlockAdorner : Adorner
-    {
-        public EditableTextBlockAdorner(EditableTextBlock p0) : base(p0) { }
-        public event KeyEventHandler TextBoxKeyUp;
-        public event RoutedEventHandler TextBoxLostFocus;
     }
 
     public class ConfigItemNameValidationRule : ValidationRule
@@ -63,21 +48,6 @@ namespace ToolboxConfiguration
 
     public class CustLabel : Label
     {
-    }
-
-    public class dataTableErrorWindow_c : Window
-    {
-        public dataTableErrorWindow_c(dataTableError p0, ToolboxFile p1) { }
-    }
-
-    public class dataTableSaveWindow_c : Window
-    {
-        public dataTableSaveWindow_c() { }
-    }
-
-    public class dataTableSheetSelection_c : Window
-    {
-        public dataTableSheetSelection_c(ToolboxFile p0, List<string> p1, List<bool> p2, bool p3) { }
     }
 
     public class duplicateConfigNameError_c : Window
@@ -120,10 +90,4 @@ namespace ToolboxConfiguration
     {
         public WindowCreateConfigs(ToolboxFile p0) { }
     }
-
-    public class WindowZipCreator : Window
-    {
-        public WindowZipCreator() { }
-    }
-
 }
