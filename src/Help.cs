@@ -27,7 +27,7 @@ namespace ToolboxConfiguration
         /// </summary>
         public void ShowTopic(string sUrl)
         {
-            System.Windows.Forms.Help.ShowHelp(null, _chm_filename, HelpNavigator.Topic, sUrl);
+            ShowChmTopic(sUrl);
         }
     }
 }
