@@ -60,7 +60,7 @@ namespace ToolboxConfiguration
             _string_translator = new StringTranslation(Path.Combine(sLangPath, TranslationFileName));
             try
             {
-                _toolbox_library = new ToolboxLibrary(_database, ToolboxPartsPath);
+                _toolbox_library = new ToolboxLibrary(_database, ToolboxPartsPath, PDMWEInit.InitToPDMWE(""));
             }
             catch (Exception ex)
             {

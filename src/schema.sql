@@ -3,6 +3,39 @@
 
 
 -- Library parts (sldtoolboxdata): folders, part files and their data tables.
+-- The folders are those on disk below the parts folder; only the part files have data here.
+-- One row per part file; Filename is its path below the parts folder, folders joined by '\'.
+CREATE TABLE IF NOT EXISTS TbParts (
+    PartID INTEGER PRIMARY KEY,
+    Filename TEXT NOT NULL COLLATE NOCASE,
+    PartNumberID TEXT NOT NULL UNIQUE
+);
+-- The tables of each part's ItemDataSet, in order: properties, config, partnumbers, the data
+-- tables (Userlib_data, size tables, ...). Each is kept whole, with the columns and rows it has,
+-- as a table of its own named TbPart<PartID>_<Position>.
+CREATE TABLE IF NOT EXISTS TbPartTables (
+    PartID INTEGER NOT NULL,
+    Position INTEGER NOT NULL,
+    TableName TEXT NOT NULL,
+    PRIMARY KEY (PartID, Position)
+);
+-- The custom properties defined on the library root. Vals holds the allowed values, one a line,
+-- each prefixed by 1 (enabled) or 0.
+CREATE TABLE IF NOT EXISTS TbCustomProperties (
+    Name TEXT PRIMARY KEY,
+    Type INTEGER NOT NULL,
+    NewCfgPerValue BOOLEAN NOT NULL,
+    AddAsCfgProperty BOOLEAN NOT NULL,
+    ShowInPropMgr BOOLEAN NOT NULL,
+    IsMaterial BOOLEAN NOT NULL,
+    Vals TEXT NOT NULL
+);
+-- The custom properties applied to each part.
+CREATE TABLE IF NOT EXISTS TbCustomPropertyApplications (
+    PartID INTEGER NOT NULL,
+    Name TEXT NOT NULL,
+    PRIMARY KEY (PartID, Name)
+);
 
 
 -- Hole standards: standards, hole types, categories and their size tables.

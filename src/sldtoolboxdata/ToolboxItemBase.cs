@@ -1,0 +1,268 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+
+namespace sldtoolboxdata
+{
+    /// <summary>
+    /// A node of the library tree: a folder or a part file below the parts folder. Changes to the
+    /// tree are kept in memory and reach the disk and the database when the library is saved: an
+    /// item remembers where it lay on disk when it was loaded or last saved (null for a new item),
+    /// and Save moves, creates or copies it to where the tree now puts it.
+    /// </summary>
+    public abstract partial class ToolboxItemBase : INotifyPropertyChanged
+    {
+        protected ToolboxDirectory iParent;
+        protected ObservableCollection<ToolboxItemBase> iChildren;
+        private ToolboxDirtyFlags iDirty;
+        private bool iIsCut;
+        internal string iSavedPath;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public void OnPropertyChanged(string sName)
+        {
+            if (PropertyChanged != null)
+            {
+                PropertyChanged(this, new PropertyChangedEventArgs(sName));
+            }
+        }
+
+        /// <summary>
+        /// The sub-folders and part files of a folder; null for a part file.
+        /// </summary>
+        public ObservableCollection<ToolboxItemBase> Children
+        {
+            get { return iChildren; }
+        }
+
+        public ToolboxDirectory Parent
+        {
+            get { return iParent; }
+            set { iParent = value; }
+        }
+
+        public RootToolboxDirectory Root
+        {
+            get
+            {
+                ToolboxItemBase item = this;
+                while (item.Parent != null)
+                {
+                    item = item.Parent;
+                }
+                return item as RootToolboxDirectory;
+            }
+        }
+
+        /// <summary>
+        /// The library this item belongs to; an item not yet in the tree uses the library opened
+        /// last.
+        /// </summary>
+        internal ToolboxLibrary Library
+        {
+            get { return Root != null ? Root.Library : ToolboxLibrary.Current; }
+        }
+
+        public abstract string Title { get; set; }
+
+        public abstract bool Enabled { get; }
+
+        /// <summary>
+        /// Where the tree puts the item on disk now.
+        /// </summary>
+        internal abstract string DiskPath { get; }
+
+        /// <summary>
+        /// The item's name on disk: the folder name or the file name.
+        /// </summary>
+        internal abstract string DiskName { get; set; }
+
+        /// <summary>
+        /// The path below the parts folder, e.g. ansi\bolts; empty for the root.
+        /// </summary>
+        public string RelativePath
+        {
+            get
+            {
+                string sRoot = Root != null ? Root.DiskPath : "";
+                string sPath = DiskPath;
+                if (sRoot.Length > 0 && sPath.StartsWith(sRoot, StringComparison.OrdinalIgnoreCase))
+                {
+                    sPath = sPath.Substring(sRoot.Length).TrimStart(Path.DirectorySeparatorChar);
+                }
+                return sPath.Replace(Path.DirectorySeparatorChar, '\\');
+            }
+        }
+
+        /// <summary>
+        /// Setting adds the flags given to those already set; setting None clears them.
+        /// </summary>
+        public ToolboxDirtyFlags Dirty
+        {
+            get { return iDirty; }
+            set
+            {
+                iDirty = value == ToolboxDirtyFlags.None ? value : iDirty | value;
+                OnPropertyChanged("Dirty");
+            }
+        }
+
+        /// <summary>
+        /// Marked by a cut until it is pasted.
+        /// </summary>
+        public bool IsCut
+        {
+            get { return iIsCut; }
+            set { iIsCut = value; }
+        }
+
+        public bool IsGettingRemoved { get; set; }
+
+        /// <summary>
+        /// True when this item or one below it was moved, or had items moved in or out, since
+        /// the last save.
+        /// </summary>
+        public bool HasAnyMoveItems()
+        {
+            foreach (ToolboxItemBase item in AllItems())
+            {
+                if ((item.Dirty & (ToolboxDirtyFlags.FileMoved | ToolboxDirtyFlags.MoveChildren)) != ToolboxDirtyFlags.None)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// True when item lies anywhere below this one.
+        /// </summary>
+        public bool HasChild(ToolboxItemBase item)
+        {
+            for (ToolboxItemBase p = item != null ? item.Parent : null; p != null; p = p.Parent)
+            {
+                if (p == this)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// True when a part file of this item or below it is open in another program; their
+        /// paths are listed in sLockedFiles. bFirstOnly stops at the first one found.
+        /// </summary>
+        public bool IsLocked(ref string sLockedFiles, bool bFirstOnly)
+        {
+            bool bLocked = false;
+            foreach (ToolboxItemBase item in AllItems())
+            {
+                if (item is ToolboxFile && item.iSavedPath != null && File.Exists(item.iSavedPath))
+                {
+                    try
+                    {
+                        using (File.Open(item.iSavedPath, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                        {
+                        }
+                    }
+                    catch (IOException)
+                    {
+                        sLockedFiles += (bLocked ? ", " : "") + item.iSavedPath;
+                        bLocked = true;
+                        if (bFirstOnly)
+                        {
+                            break;
+                        }
+                    }
+                }
+            }
+            return bLocked;
+        }
+
+        /// <summary>
+        /// Pastes item into this folder (or, for a part file, into its folder). A cut moves the
+        /// item; a copy adds a copy of it with its files and data, each copied part under a new
+        /// part number ID. sNewName, when given, is the pasted item's name on disk. A name
+        /// already used in the folder gets a number appended.
+        /// </summary>
+        public void PasteItem(ToolboxItemBase item, string sNewName, bool bCut)
+        {
+            ToolboxDirectory dest = this as ToolboxDirectory ?? Parent;
+            ToolboxItemBase pasted = item;
+            if (bCut)
+            {
+                item.IsCut = false;
+                item.Parent.Children.Remove(item);
+                item.Parent.Dirty = ToolboxDirtyFlags.MoveChildren | ToolboxDirtyFlags.NeedsSave;
+                item.Dirty = ToolboxDirtyFlags.FileMoved | ToolboxDirtyFlags.NeedsSave;
+            }
+            else
+            {
+                pasted = item.CopyItem();
+            }
+            if (!string.IsNullOrEmpty(sNewName))
+            {
+                pasted.DiskName = sNewName;
+            }
+            dest.AddItem(pasted);
+        }
+
+        /// <summary>
+        /// A new item, not yet saved, holding a copy of this one.
+        /// </summary>
+        internal abstract ToolboxItemBase CopyItem();
+
+        /// <summary>
+        /// This item and every item below it.
+        /// </summary>
+        internal IEnumerable<ToolboxItemBase> AllItems()
+        {
+            yield return this;
+            if (Children != null)
+            {
+                foreach (ToolboxItemBase child in Children)
+                {
+                    foreach (ToolboxItemBase item in child.AllItems())
+                    {
+                        yield return item;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes one line per item, this one and those below it, indented two spaces a level:
+        /// a folder as its title and a separator, a part file as title, file name, part number
+        /// ID and enabled state separated by tabs.
+        /// </summary>
+        public void Dump(TextWriter writer)
+        {
+            iDump(writer, "");
+        }
+
+        private void iDump(TextWriter writer, string sIndent)
+        {
+            ToolboxFile file = this as ToolboxFile;
+            if (file != null)
+            {
+                writer.WriteLine(sIndent + Title + "\t" + file.ShortFilename + "\t" + file.PartNumberID + "\t" + (Enabled ? "enabled" : "disabled"));
+            }
+            else
+            {
+                writer.WriteLine(sIndent + Title + "\\");
+            }
+            if (Children != null)
+            {
+                foreach (ToolboxItemBase child in Children)
+                {
+                    child.iDump(writer, sIndent + "  ");
+                }
+            }
+        }
+    }
+}
