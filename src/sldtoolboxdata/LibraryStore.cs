@@ -144,6 +144,77 @@ namespace sldtoolboxdata
             Execute("DELETE FROM TbCustomPropertyApplications WHERE PartID = @p0", lPartID);
         }
 
+        public List<CustomPropertyDefinition> LoadCustomProperties()
+        {
+            List<CustomPropertyDefinition> definitions = new List<CustomPropertyDefinition>();
+            foreach (DataRow row in Query("SELECT * FROM TbCustomProperties ORDER BY Name").Rows)
+            {
+                CustomPropertyDefinition definition = new CustomPropertyDefinition();
+                definition.Name = row["Name"].ToString();
+                definition.Type = (CustomPropertyType)Convert.ToInt32(row["Type"]);
+                definition.NewCfgPerValue = Convert.ToBoolean(row["NewCfgPerValue"]);
+                definition.AddAsCfgProperty = Convert.ToBoolean(row["AddAsCfgProperty"]);
+                definition.ShowInPropMgr = Convert.ToBoolean(row["ShowInPropMgr"]);
+                definition.IsMaterial = Convert.ToBoolean(row["IsMaterial"]);
+                definition.New = false;
+                foreach (string sLine in row["Vals"].ToString().Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    definition.AddValue(sLine.Substring(1), sLine[0] == '1');
+                }
+                definitions.Add(definition);
+            }
+            return definitions;
+        }
+
+        /// <summary>
+        /// Writes the library's custom properties; renamed maps a new name to the name the parts'
+        /// applications still hold.
+        /// </summary>
+        public void SaveCustomProperties(List<CustomPropertyDefinition> definitions, List<string> deleted, Dictionary<string, string> renamed)
+        {
+            foreach (KeyValuePair<string, string> rename in renamed)
+            {
+                Execute("UPDATE TbCustomPropertyApplications SET Name = @p0 WHERE Name = @p1", rename.Key, rename.Value);
+            }
+            foreach (string sName in deleted)
+            {
+                Execute("DELETE FROM TbCustomPropertyApplications WHERE Name = @p0", sName);
+            }
+            Execute("DELETE FROM TbCustomProperties");
+            foreach (CustomPropertyDefinition d in definitions)
+            {
+                List<string> values = new List<string>();
+                foreach (CustomPropertyValue value in d.Values)
+                {
+                    if (!value.Deleted && value.Value.Length > 0)
+                    {
+                        values.Add((value.Enabled ? "1" : "0") + value.Value);
+                    }
+                }
+                Execute("INSERT INTO TbCustomProperties (Name, Type, NewCfgPerValue, AddAsCfgProperty, ShowInPropMgr, IsMaterial, Vals) VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
+                    d.Name, (int)d.Type, d.NewCfgPerValue, d.AddAsCfgProperty, d.ShowInPropMgr, d.IsMaterial, string.Join("\n", values));
+            }
+        }
+
+        public HashSet<string> LoadApplications(long lPartID)
+        {
+            HashSet<string> names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            foreach (DataRow row in Query("SELECT Name FROM TbCustomPropertyApplications WHERE PartID = @p0", lPartID).Rows)
+            {
+                names.Add(row["Name"].ToString());
+            }
+            return names;
+        }
+
+        public void SaveApplications(long lPartID, HashSet<string> names)
+        {
+            Execute("DELETE FROM TbCustomPropertyApplications WHERE PartID = @p0", lPartID);
+            foreach (string sName in names)
+            {
+                Execute("INSERT INTO TbCustomPropertyApplications (PartID, Name) VALUES (@p0, @p1)", lPartID, sName);
+            }
+        }
+
         private void DropTables(long lPartID)
         {
             foreach (DataRow row in Query("SELECT Position FROM TbPartTables WHERE PartID = @p0", lPartID).Rows)

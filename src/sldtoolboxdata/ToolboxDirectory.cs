@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using ToolboxConfiguration;
 
 namespace sldtoolboxdata
 {
@@ -191,6 +192,11 @@ namespace sldtoolboxdata
             return error;
         }
 
+        internal override List<ConfigurableItemBase> MakeConfigurableItems()
+        {
+            return new List<ConfigurableItemBase> { new CfgItemDirectoryProperties(this), new CfgItemPartNumber(this), new CfgItemDescription(this), new CfgItemComment(this) };
+        }
+
         internal override ToolboxItemBase CopyItem()
         {
             ToolboxDirectory copy = new ToolboxDirectory(iName, null);
@@ -267,5 +273,88 @@ namespace sldtoolboxdata
             iDeletedItems.Add(item);
             Dirty = ToolboxDirtyFlags.NeedsSave;
         }
+
+        #region Custom property definitions
+
+        private List<CustomPropertyDefinition> iDefinitions;
+        private List<string> iDeletedDefinitions = new List<string>();
+        private Dictionary<string, string> iRenamedDefinitions = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The custom properties of the library, read from the database on first use.
+        /// </summary>
+        internal List<CustomPropertyDefinition> Definitions
+        {
+            get
+            {
+                if (iDefinitions == null)
+                {
+                    iDefinitions = iLibrary.Store.LoadCustomProperties();
+                }
+                return iDefinitions;
+            }
+        }
+
+        /// <summary>
+        /// Adds a new custom property, applied to no part yet; its callers pass no item.
+        /// </summary>
+        public void AddUnappliedCustomProperty(object item, CustomPropertyDefinition definition)
+        {
+            Definitions.Add(definition);
+            Dirty = ToolboxDirtyFlags.Definition | ToolboxDirtyFlags.NeedsSave;
+        }
+
+        /// <summary>
+        /// The library's definition that definition was cloned from takes over its changes; a
+        /// new name carries the parts it applies to along.
+        /// </summary>
+        public void UpdateUnappliedCustomProperty(CustomPropertyDefinition definition)
+        {
+            CustomPropertyDefinition original = definition.iOriginal ?? definition;
+            if (original.Name != definition.Name)
+            {
+                string sFirst;
+                if (!iRenamedDefinitions.TryGetValue(original.Name, out sFirst))
+                {
+                    sFirst = original.Name;
+                }
+                iRenamedDefinitions.Remove(original.Name);
+                iRenamedDefinitions[definition.Name] = sFirst;
+                foreach (ToolboxFile file in Files())
+                {
+                    file.RenameApplied(original.Name, definition.Name);
+                }
+            }
+            original.CopyFrom(definition);
+            Dirty = ToolboxDirtyFlags.Definition | ToolboxDirtyFlags.NeedsSave;
+        }
+
+        /// <summary>
+        /// Removes the custom property from the library and from every part.
+        /// </summary>
+        public void DeleteCustomProperty(CustomPropertyDefinition definition)
+        {
+            CustomPropertyDefinition original = definition.iOriginal ?? definition;
+            Definitions.Remove(original);
+            iDeletedDefinitions.Add(original.Name);
+            foreach (ToolboxFile file in Files())
+            {
+                file.RenameApplied(original.Name, null);
+            }
+            Dirty = ToolboxDirtyFlags.Definition | ToolboxDirtyFlags.NeedsSave;
+        }
+
+        internal void SaveDefinitions()
+        {
+            if (iDefinitions != null)
+            {
+                iLibrary.Store.SaveCustomProperties(iDefinitions, iDeletedDefinitions, iRenamedDefinitions);
+                iDefinitions.ForEach(d => d.New = false);
+                iDeletedDefinitions.Clear();
+                iRenamedDefinitions.Clear();
+            }
+        }
+
+        #endregion
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using ToolboxConfiguration;
 
 namespace sldtoolboxdata
 {
@@ -34,6 +35,12 @@ namespace sldtoolboxdata
         private long iPartID;
         private string iPartNumberID = "";
         private DataSet iDataSet;
+        private ToolboxSolver iSolver;
+        private PartNumbers iPartNumbers;
+        private CustomConfigNames iCustomConfigNames = new CustomConfigNames();
+        private CustomDesignations iCustomDesignations = new CustomDesignations();
+        private HashSet<string> iApplied;
+        private bool iShowEditToolBoxDataButton = true;
         /// <summary>
         /// For a part not yet saved: the file its part file is copied from on save.
         /// </summary>
@@ -206,10 +213,7 @@ namespace sldtoolboxdata
         {
             get
             {
-                if (iDataSet == null)
-                {
-                    iDataSet = iPartID > 0 && Library != null ? Library.Store.LoadDataSet(iPartID) : new DataSet();
-                }
+                iLoadData();
                 return iDataSet;
             }
             set
@@ -218,9 +222,12 @@ namespace sldtoolboxdata
             }
         }
 
-        internal bool IsDataLoaded
+        private void iLoadData()
         {
-            get { return iDataSet != null; }
+            if (iDataSet == null)
+            {
+                iDataSet = iPartID > 0 && Library != null ? Library.Store.LoadDataSet(iPartID) : new DataSet();
+            }
         }
 
         /// <summary>
@@ -347,6 +354,438 @@ namespace sldtoolboxdata
             }
             return config;
         }
+
+        /// <summary>
+        /// Writes the part's row, its data when read and its custom properties when read, first
+        /// taking the grid's edits into its part numbers. A file that never had data gets none.
+        /// </summary>
+        internal void SaveData()
+        {
+            if (iPartID == 0 && (iDataSet == null || iDataSet.Tables.Count == 0))
+            {
+                return;
+            }
+            if (iPartNumbers != null && iPartNumbers.Dirty)
+            {
+                SaveCurrentPartNumbers();
+            }
+            if (iPartNumberID.Length == 0)
+            {
+                iPartNumberID = Library.NewPartNumberID(Path.GetFileNameWithoutExtension(iFileName));
+            }
+            if (iDataSet != null && iDataSet.Tables["properties"] != null && GetPropertyValue("TBOX_PartNumberID") != iPartNumberID)
+            {
+                SetPropertyValue("TBOX_PartNumberID", iPartNumberID);
+            }
+            iPartID = Library.Store.SavePart(iPartID, RelativePath, iPartNumberID, iDataSet);
+            if (iApplied != null)
+            {
+                Library.Store.SaveApplications(iPartID, iApplied);
+            }
+        }
+
+        /// <summary>
+        /// Takes the part number ID and the other TBOX_ properties in again after the data was
+        /// replaced.
+        /// </summary>
+        public void LoadMetaDataOnImport()
+        {
+            if (GetPropertyValue("TBOX_PartNumberID").Length > 0)
+            {
+                iPartNumberID = GetPropertyValue("TBOX_PartNumberID");
+            }
+            OnPropertyChanged(null);
+        }
+
+        #region Solving
+
+        public ToolboxSolver Solver
+        {
+            get
+            {
+                if (iSolver == null)
+                {
+                    iSolver = new ToolboxSolver(this);
+                }
+                return iSolver;
+            }
+        }
+
+        /// <summary>
+        /// The rules are read again at the next solve.
+        /// </summary>
+        public void ResetSolver()
+        {
+            iSolver = null;
+        }
+
+        public void ClearSolveTable()
+        {
+            Solver.DisposeSolveTable();
+        }
+
+        public string ErrorMessage
+        {
+            get { return iSolver != null ? iSolver.ErrorMessage : ""; }
+        }
+
+        public bool HasRules
+        {
+            get { return Solver.RulesList.Count > 0; }
+        }
+
+        private bool HasRule(int nRuleId)
+        {
+            return Solver.RulesList.Exists(r => r.RuleId == nRuleId && !(r is RuleDefCustomProperty));
+        }
+
+        public bool ShowAllowCustomConfigName
+        {
+            get { return HasRule(999); }
+        }
+
+        public bool ShowAllowCustomDesignation
+        {
+            get { return HasRule(1001); }
+        }
+
+        public bool getDesignationColumn()
+        {
+            return HasRule(1001);
+        }
+
+        /// <summary>
+        /// TBOX_CustomConfigName: configuration names typed in the grid are kept.
+        /// </summary>
+        public bool? AllowCustomConfigName
+        {
+            get { return IsTrue(GetPropertyValue("TBOX_CustomConfigName")); }
+            set { SetPropertyValue("TBOX_CustomConfigName", (value == true).ToString()); }
+        }
+
+        public bool? AllowCustomDesignation
+        {
+            get { return IsTrue(GetPropertyValue("TBOX_CustomDesignation")); }
+            set { SetPropertyValue("TBOX_CustomDesignation", (value == true).ToString()); }
+        }
+
+        public bool ApplySpecialLengthUI
+        {
+            get { return IsTrue(GetPropertyValue("TBOX_ApplySpecialLengthUI")); }
+            set { SetPropertyValue("TBOX_ApplySpecialLengthUI", value.ToString()); }
+        }
+
+        /// <summary>
+        /// Part number, description and comment columns filled by an expression are shown
+        /// read-only.
+        /// </summary>
+        public bool m_PRJ17317
+        {
+            get { return true; }
+        }
+
+        public bool ShowEditToolBoxDataButton
+        {
+            get { return iShowEditToolBoxDataButton; }
+            set { iShowEditToolBoxDataButton = value; OnPropertyChanged("ShowEditToolBoxDataButton"); }
+        }
+
+        public PartNumbers PartNumbers
+        {
+            get
+            {
+                if (iPartNumbers == null)
+                {
+                    iPartNumbers = new PartNumbers(this);
+                }
+                return iPartNumbers;
+            }
+        }
+
+        public CustomConfigNames CustomConfigNames
+        {
+            get { return iCustomConfigNames; }
+        }
+
+        public CustomDesignations CustomDesignations
+        {
+            get { return iCustomDesignations; }
+        }
+
+        /// <summary>
+        /// Keeps what the grid shows for each solved configuration in the part numbers.
+        /// </summary>
+        public void SaveCurrentPartNumbers()
+        {
+            if (iSolver != null && iSolver.SolveTable != null)
+            {
+                List<string> typed = Solver.RulesList.FindAll(r => r.DisplayType == RuleDisplayTypeEnum.EditableText && r is RuleDefCustomProperty).ConvertAll(r => r.Name);
+                PartNumbers.SetFromSolveTable(iSolver.SolveTable, typed.ToArray());
+                iCustomConfigNames.Dirty = false;
+                iCustomDesignations.Dirty = false;
+                Dirty = ToolboxDirtyFlags.Dataset | ToolboxDirtyFlags.NeedsSave;
+            }
+        }
+
+        /// <summary>
+        /// Adds an error for each part number (not empty) that two configurations share.
+        /// </summary>
+        public bool checkPartNunmbers(SolveErrors errors)
+        {
+            int nBefore = errors.errorCount();
+            HashSet<string> seen = new HashSet<string>();
+            if (Solver.SolveTable != null)
+            {
+                foreach (DataRow row in Solver.SolveTable.Rows)
+                {
+                    string sPartNumber = Convert.ToString(row["Part Number"]);
+                    if (sPartNumber.Length > 0 && !seen.Add(sPartNumber))
+                    {
+                        errors.DataError.Add(new SolveError(DataErrorType_e.DuplicatePartName, sPartNumber));
+                    }
+                }
+            }
+            return errors.errorCount() > nBefore;
+        }
+
+        /// <summary>
+        /// The part's data can be edited while its part file is there.
+        /// </summary>
+        public ErrorEnums checkForConfigNDesignTable(string sFilename)
+        {
+            return File.Exists(sFilename) ? ErrorEnums.NoError : ErrorEnums.errSldToolboxDataInitFail;
+        }
+
+        /// <summary>
+        /// The expression that fills eType in every configuration, "" when there is none.
+        /// </summary>
+        internal string GetExpression(StandardPropertyType eType)
+        {
+            return GetPropertyValue("TBOX_" + eType + "Expression");
+        }
+
+        internal void SetExpression(StandardPropertyType eType, string sExpression)
+        {
+            SetPropertyValue("TBOX_" + eType + "Expression", sExpression);
+            ResetSolver();
+        }
+
+        internal override List<string> ExpressionFields()
+        {
+            List<string> fields = base.ExpressionFields();
+            fields.AddRange(Solver.RulesList.ConvertAll(r => r.Name).FindAll(n => n.Length > 0));
+            return fields;
+        }
+
+        internal override string SampleValue(string sField)
+        {
+            DataTable table = iSolver != null ? iSolver.SolveTable : null;
+            return table != null && table.Rows.Count > 0 && table.Columns.Contains(sField) ? Convert.ToString(table.Rows[0][sField]) : null;
+        }
+
+        /// <summary>
+        /// A data table of the part changed through the parts page: the part is solved again.
+        /// </summary>
+        internal void DataTableChanged()
+        {
+            Dirty = ToolboxDirtyFlags.DataTable | ToolboxDirtyFlags.NeedsSave;
+            ResetSolver();
+            RaiseDataChanged(true);
+        }
+
+        #endregion
+
+        #region Configurable items, custom properties, purge
+
+        /// <summary>
+        /// The part's properties, its three expressions, a table item for each data table with
+        /// an Enabled column (the controller's is the size table) and a value list for each rule
+        /// that offers a choice from such a table.
+        /// </summary>
+        internal override List<ConfigurableItemBase> MakeConfigurableItems()
+        {
+            List<ConfigurableItemBase> items = new List<ConfigurableItemBase> { new CfgItemFastenerProperties(this), new CfgItemPartNumber(this), new CfgItemDescription(this), new CfgItemComment(this) };
+            List<RuleDefBase> rules = Solver.RulesList.FindAll(r => !(r is RuleDefCustomProperty));
+            foreach (DataTable table in ItemDataSet.Tables)
+            {
+                if (!IsItemTable(table.TableName))
+                {
+                    RuleDefBase controller = rules.Find(r => r.Controller && r.AltDataSource == table.TableName);
+                    RuleDefBase ordered = rules.Find(r => r.AltDataSource == table.TableName && r.OrderBy.Length > 0);
+                    CfgItemDataTable item = CfgItemDataTable.Create(this, table, controller != null ? DataTableType_e.Size : DataTableType_e.Description, ordered != null ? ordered.OrderBy : "");
+                    if (item != null)
+                    {
+                        items.Add(item);
+                    }
+                }
+            }
+            foreach (RuleDefBase rule in rules)
+            {
+                DataTable table = rule.AltDataSource.Length > 0 ? ItemDataSet.Tables[rule.AltDataSource] : null;
+                if (rule.DisplayType == RuleDisplayTypeEnum.eRuleDisplayDefine && table != null && table.Columns.Contains("Enabled") && table.Columns.Contains(rule.Name))
+                {
+                    items.Add(new CfgItemGraphicDataset(this, rule));
+                }
+            }
+            return items;
+        }
+
+        public void resetConfiurableItems()
+        {
+            ResetConfigurableItems();
+        }
+
+        private static bool IsItemTable(string sName)
+        {
+            return sName == "properties" || sName == "config" || sName == "partnumbers";
+        }
+
+        /// <summary>
+        /// The names of the custom properties applied to the part.
+        /// </summary>
+        internal HashSet<string> Applied
+        {
+            get
+            {
+                if (iApplied == null)
+                {
+                    iApplied = iPartID > 0 && Library != null ? Library.Store.LoadApplications(iPartID) : new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+                }
+                return iApplied;
+            }
+        }
+
+        internal void SetApplied(string sName, bool bApplied)
+        {
+            if (bApplied ? Applied.Add(sName) : Applied.Remove(sName))
+            {
+                Dirty = ToolboxDirtyFlags.Property | ToolboxDirtyFlags.NeedsSave;
+                ResetSolver();
+            }
+        }
+
+        /// <summary>
+        /// The custom property sOld is now called sNew; a null sNew removes it.
+        /// </summary>
+        internal void RenameApplied(string sOld, string sNew)
+        {
+            if (iApplied != null && iApplied.Remove(sOld) && sNew != null)
+            {
+                iApplied.Add(sNew);
+            }
+            ResetSolver();
+        }
+
+        internal void CopyCustomPropertiesFrom(ToolboxFile file)
+        {
+            iApplied = new HashSet<string>(file.Applied, StringComparer.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// The library's custom property definitions applied to the part.
+        /// </summary>
+        public List<CustomPropertyDefinition> CustomPropertyDefinitions
+        {
+            get
+            {
+                return Root != null ? Root.Definitions.FindAll(d => Applied.Contains(d.Name)) : new List<CustomPropertyDefinition>();
+            }
+        }
+
+        /// <summary>
+        /// Reads the part's data from the library's database, which stands in here for the
+        /// document manager the name speaks of.
+        /// </summary>
+        public void setDocManagerFromRooot()
+        {
+            iLoadData();
+        }
+
+        /// <summary>
+        /// Marks the part file sFilename as made from the library (sValue); only the part's own
+        /// file keeps the mark, as TBOX_IsToolbox, since the configurations built elsewhere are
+        /// not parts of the library.
+        /// </summary>
+        public void SetIsToolboxFileProperty(string sValue, string sFilename)
+        {
+            if (string.Compare(Path.GetFullPath(sFilename), Filename, true) == 0)
+            {
+                SetPropertyValue("TBOX_IsToolbox", sValue);
+            }
+        }
+
+        /// <summary>
+        /// Removes the inactive data: the disabled rows of the data tables, and the part numbers
+        /// of configurations no longer solved. The worker writes the report.
+        /// </summary>
+        public void PurgeToolboxData(StreamWriter writer, bool bReport)
+        {
+            bool bRemoved = false;
+            foreach (DataTable table in ItemDataSet.Tables)
+            {
+                if (!IsItemTable(table.TableName) && table.Columns.Contains("Enabled"))
+                {
+                    foreach (DataRow row in table.Select())
+                    {
+                        if (!IsTrue(Convert.ToString(row["Enabled"])))
+                        {
+                            table.Rows.Remove(row);
+                            bRemoved = true;
+                        }
+                    }
+                }
+            }
+            ResetSolver();
+            Solver.SolveAllConfigs(null, null);
+            List<string> keys = iSolvedKeys();
+            foreach (DataRow row in PartNumbers.Table.Select())
+            {
+                if (!keys.Contains(Convert.ToString(row["ConfigKey"])))
+                {
+                    PartNumbers.Table.Rows.Remove(row);
+                    bRemoved = true;
+                }
+            }
+            if (bRemoved)
+            {
+                Dirty = ToolboxDirtyFlags.DataTable | ToolboxDirtyFlags.NeedsSave;
+                ResetConfigurableItems();
+            }
+        }
+
+        private List<string> iSolvedKeys()
+        {
+            List<string> keys = new List<string>();
+            foreach (DataRow row in Solver.SolveTable.Rows)
+            {
+                keys.Add(Convert.ToString(row[ToolboxSolver.KeyColumn]));
+            }
+            return keys;
+        }
+
+        /// <summary>
+        /// Lists in notPurged the configurations whose part numbers are kept though they are no
+        /// longer solved (solving first when bSolve is set or nothing is solved); true when there
+        /// are any.
+        /// </summary>
+        public bool GetConfigInfo(bool bSolve, StreamWriter writer, bool bReport, List<string> notPurged)
+        {
+            if (bSolve || Solver.SolveTable == null)
+            {
+                Solver.SolveAllConfigs(null, null);
+            }
+            List<string> keys = iSolvedKeys();
+            foreach (DataRow row in PartNumbers.Table.Rows)
+            {
+                if (!keys.Contains(Convert.ToString(row["ConfigKey"])))
+                {
+                    notPurged.Add(Convert.ToString(row["ConfigName"]));
+                }
+            }
+            return notPurged.Count > 0;
+        }
+
+        #endregion
 
         internal override ToolboxItemBase CopyItem()
         {

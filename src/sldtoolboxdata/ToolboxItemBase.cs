@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
+using ToolboxConfiguration;
 
 namespace sldtoolboxdata
 {
@@ -20,6 +22,9 @@ namespace sldtoolboxdata
         private ToolboxDirtyFlags iDirty;
         private bool iIsCut;
         internal string iSavedPath;
+        private List<ConfigurableItemBase> iConfigurableItems;
+        internal ObservableCollection<CustomPropertyApplication> iCustomProperties;
+        private string iWorkingExpression;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -234,6 +239,157 @@ namespace sldtoolboxdata
                 }
             }
         }
+
+        /// <summary>
+        /// The part files this item stands for: itself, or those below the folder.
+        /// </summary>
+        internal List<ToolboxFile> FilesBelow()
+        {
+            return this is ToolboxFile ? new List<ToolboxFile> { (ToolboxFile)this } : ((ToolboxDirectory)this).Files();
+        }
+
+        #region Configurable items and expressions
+
+        /// <summary>
+        /// What the parts page offers to configure on this item.
+        /// </summary>
+        public IEnumerable ConfigurableItems
+        {
+            get
+            {
+                if (iConfigurableItems == null)
+                {
+                    iConfigurableItems = MakeConfigurableItems();
+                }
+                return iConfigurableItems;
+            }
+        }
+
+        internal abstract List<ConfigurableItemBase> MakeConfigurableItems();
+
+        internal void ResetConfigurableItems()
+        {
+            iConfigurableItems = null;
+            OnPropertyChanged("ConfigurableItems");
+        }
+
+        /// <summary>
+        /// The configurable item of the expression that fills eType.
+        /// </summary>
+        public CfgItemStandardProperty getStandardPropertyInstance(StandardPropertyType eType)
+        {
+            foreach (object item in ConfigurableItems)
+            {
+                if ((eType == StandardPropertyType.PartNumber && item is CfgItemPartNumber) ||
+                    (eType == StandardPropertyType.Description && item is CfgItemDescription) ||
+                    (eType == StandardPropertyType.Comment && item is CfgItemComment))
+                {
+                    return (CfgItemStandardProperty)item;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The fields an expression can name: the solved configuration's columns.
+        /// </summary>
+        internal virtual List<string> ExpressionFields()
+        {
+            return new List<string> { ToolboxSolver.ConfigNameColumn, ToolboxSolver.DesignationColumn };
+        }
+
+        /// <summary>
+        /// The value of field in a sample configuration of the item, or null.
+        /// </summary>
+        internal virtual string SampleValue(string sField)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Starts the expression being built anew.
+        /// </summary>
+        public void resetExpression()
+        {
+            iWorkingExpression = null;
+        }
+
+        /// <summary>
+        /// Adds sInput to the expression being built and returns it: a field name (spaces aside,
+        /// any case) as "[field]", any other text as it is. Null returns the expression unchanged.
+        /// </summary>
+        public string GetExpressionStringValue(string sInput)
+        {
+            if (sInput != null)
+            {
+                string sField = ExpressionFields().Find(f => string.Compare(f.Replace(" ", ""), sInput.Replace(" ", ""), true) == 0);
+                iWorkingExpression = (iWorkingExpression ?? "") + (sField != null ? "[" + sField + "]" : sInput);
+            }
+            return iWorkingExpression ?? "";
+        }
+
+        /// <summary>
+        /// The expression with each field replaced by its value in a sample configuration; a
+        /// field with no sample value keeps its name.
+        /// </summary>
+        public string Evaluate(string sExpression)
+        {
+            return ToolboxSolver.Resolve(sExpression ?? "", f => SampleValue(f) ?? f);
+        }
+
+        #endregion
+
+        #region Custom properties
+
+        /// <summary>
+        /// Each custom property of the library as it applies to this item.
+        /// </summary>
+        public ObservableCollection<CustomPropertyApplication> CustomProperties
+        {
+            get
+            {
+                if (iCustomProperties == null && Root != null)
+                {
+                    iCustomProperties = new ObservableCollection<CustomPropertyApplication>(Root.Definitions.Select(d => new CustomPropertyApplication(d, this)));
+                }
+                return iCustomProperties;
+            }
+        }
+
+        public CustomPropertyApplications CustomPropertyApplications
+        {
+            get { return new CustomPropertyApplications(this); }
+        }
+
+        public void RefreshCustomProperties()
+        {
+            iCustomProperties = null;
+            OnPropertyChanged("CustomProperties");
+        }
+
+        /// <summary>
+        /// The configurations of the parts change with their custom properties: they are solved
+        /// again.
+        /// </summary>
+        public void RefreshCustomPropertiesDataSet()
+        {
+            foreach (ToolboxFile file in FilesBelow())
+            {
+                file.ResetSolver();
+                file.RaiseDataChanged(true);
+            }
+        }
+
+        /// <summary>
+        /// The library's definition that definition was cloned from takes over its changes; its
+        /// one caller passes bChanged true.
+        /// </summary>
+        public void UpdateCustomProperty(CustomPropertyDefinition definition, bool bChanged)
+        {
+            Root.UpdateUnappliedCustomProperty(definition);
+        }
+
+        #endregion
 
         /// <summary>
         /// Writes one line per item, this one and those below it, indented two spaces a level:

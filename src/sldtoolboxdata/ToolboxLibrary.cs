@@ -294,6 +294,10 @@ namespace sldtoolboxdata
                 }
             }
             item.iSavedPath = sPath;
+            if (item is RootToolboxDirectory)
+            {
+                ((RootToolboxDirectory)item).SaveDefinitions();
+            }
             if (file != null)
             {
                 file.iSourcePath = null;
