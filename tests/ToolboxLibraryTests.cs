@@ -104,6 +104,7 @@ namespace ToolboxConfiguration.Tests
             ToolboxLibrary reloaded = t.Open();
             Assert.Equal(Path.Combine(t.Browser, "din", "hex.sldprt"), TestLibrary.Hex(reloaded).Filename);
             Assert.Equal("Cap Screw", ((ToolboxFile)reloaded.LoadByPartNumberID("CAP_SCREW_2")).Title);
+            Assert.Equal(@"ansi\screws\cap.sldprt", reloaded.LoadByPartNumberID("CAP_SCREW") is ToolboxFile c ? c.RelativePath : null);
             ToolboxFile userPart = (ToolboxFile)reloaded.LoadByPartNumberID("user");
             Assert.True(userPart.IsUserPart);
             Assert.Equal("user", userPart.Title);

@@ -357,7 +357,7 @@ namespace sldtoolboxdata
 
         /// <summary>
         /// Writes the part's row, its data when read and its custom properties when read, first
-        /// taking the grid's edits into its part numbers. A file that never had data gets none.
+        /// taking the grid's edits (or a spreadsheet's import) into its part numbers. A file that never had data gets none.
         /// </summary>
         internal void SaveData()
         {
@@ -365,7 +365,7 @@ namespace sldtoolboxdata
             {
                 return;
             }
-            if (iPartNumbers != null && iPartNumbers.Dirty)
+            if ((iPartNumbers != null && iPartNumbers.Dirty) || iCustomConfigNames.Dirty || iCustomDesignations.Dirty || (Dirty & ToolboxDirtyFlags.TBDirtyFlagRules) != ToolboxDirtyFlags.None)
             {
                 SaveCurrentPartNumbers();
             }

@@ -62,21 +62,13 @@ namespace sldtoolboxdata
         }
 
         /// <summary>
-        /// How many steps Save takes: one per changed item and one per deleted item.
+        /// How many steps Save takes: one per item to save and one per deleted item.
         /// </summary>
         public int DirtyFileCount
         {
             get
             {
-                int nCount = iRoot.iDeletedItems.Count;
-                foreach (ToolboxItemBase item in iRoot.AllItems())
-                {
-                    if (item.Dirty != ToolboxDirtyFlags.None)
-                    {
-                        nCount++;
-                    }
-                }
-                return nCount;
+                return iRoot.iDeletedItems.Count + new List<ToolboxItemBase>(iRoot.AllItems()).FindAll(iNeedsSave).Count;
             }
         }
 
@@ -197,13 +189,7 @@ namespace sldtoolboxdata
         {
             iErrorMessages = "";
             List<ToolboxItemBase> steps = new List<ToolboxItemBase>(iRoot.iDeletedItems);
-            foreach (ToolboxItemBase item in iRoot.AllItems())
-            {
-                if (item.Dirty != ToolboxDirtyFlags.None || item.iSavedPath == null)
-                {
-                    steps.Add(item);
-                }
-            }
+            steps.AddRange(new List<ToolboxItemBase>(iRoot.AllItems()).FindAll(iNeedsSave));
             using (SQLiteTransaction transaction = iStore.BeginTransaction())
             {
                 foreach (ToolboxItemBase item in steps)
@@ -236,6 +222,15 @@ namespace sldtoolboxdata
                 transaction.Commit();
             }
             return iErrorMessages.Length == 0 ? ErrorEnums.eOK : ErrorEnums.eSaveCouldNotWriteIndexFile;
+        }
+
+        /// <summary>
+        /// True for an item changed, new, or no longer where it lay on disk (as below a moved
+        /// folder, whose parts' rows must follow).
+        /// </summary>
+        private static bool iNeedsSave(ToolboxItemBase item)
+        {
+            return item.Dirty != ToolboxDirtyFlags.None || item.iSavedPath == null || string.Compare(item.iSavedPath, item.DiskPath, true) != 0;
         }
 
         private void iDelete(ToolboxItemBase item)
