@@ -6,22 +6,30 @@ using ConstStrings = sw_toolbox_base.Util.GlobalStrings;
 
 namespace ToolboxConfiguration
 {
-	public class CustPropFlatTextBox : TextBox
+	/// <summary>
+	/// The text box of an editable grid cell; each key typed in it tells the grid that a field was
+	/// edited.
+	/// </summary>
+	public class FlatTextBox : TextBox
 	{       
-		public CustPropFlatTextBox()
+		public FlatTextBox()
 		{}
 
 		protected override void OnKeyUp(KeyEventArgs e)
 		{
- 
+			DynamicGridView grid = getGridView(this);
+			if (grid != null)
+			{
+				grid.OnFieldEdit();
+			}
 			base.OnKeyUp(e);
 		}
 
         /// <summary>
         /// Walks up the visual tree until it reaches a DynamicGridView ancestor or the root. It
-        /// returns that ancestor cast to CustPropFlatTextBox, or null.
+        /// returns that ancestor, or null.
         /// </summary>
-        private CustPropFlatTextBox getGridView(DependencyObject obj)
+        private DynamicGridView getGridView(DependencyObject obj)
         {
             DependencyObject parent = VisualTreeHelper.GetParent(obj);
 
@@ -32,7 +40,7 @@ namespace ToolboxConfiguration
                 parent = VisualTreeHelper.GetParent(parent);
             }
 
-            return parent as CustPropFlatTextBox;
+            return parent as DynamicGridView;
         }
     }
 }

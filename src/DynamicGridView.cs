@@ -130,9 +130,6 @@ public class DynamicGridView : ListView
             if (SelectedItem is DataRowView dataRowView)
             {
                 dataRowView.Row.Delete();
-                // AcceptChanges removes the deleted row from the table itself, not just from the
-                // view.
-                cfgItemDataTable.DataTable.AcceptChanges();
                 cfgItemDataTable.IsDirty = true;
                 if (GridDataChanged != null)
                 {

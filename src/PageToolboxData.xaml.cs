@@ -197,6 +197,7 @@ namespace ToolboxConfiguration
             {
                 iCfgCount = file.Solver.SolveTableCount;
             }
+            iUpdateConfigCount(iCfgCount);
 
             // With exactly one configuration and no rules the panel is collapsed. This return also
             // skips the re-enable of the edit button at the end of the method.
@@ -870,14 +871,11 @@ namespace ToolboxConfiguration
                 Button obj = sender as Button;
                 DataRowView rowView = item.DataContext as DataRowView;
                 // This handler never removes the last row; a delete happens only while the table
-                // has more than one row. AcceptChanges right after Delete detaches the row, so
-                // RejectChanges cannot bring it back.
-                if (rowView.Row.Table.Rows.Count > 1)
+                // shows more than one row. The row is only marked Deleted, so the save sees it.
+                if (rowView.DataView.Count > 1)
                 {
                     // Delete the Row from the DataTable
                     rowView.Row.Delete();
-                    // Save the changes made to the current row
-                    control.DataTable.AcceptChanges();
                     // set the current table to dirty
                     control.IsDirty = true;
                 }
@@ -1233,17 +1231,16 @@ namespace ToolboxConfiguration
             if (!filename.EndsWith(@"\"))
                 filename += @"\";
             filename = filename + "dump_" + _current_selection.Title + ".txt";
+            // A slash in the title would act as a path separator, so "GB/T" becomes "GB-T" in the
+            // name of the file written.
+            filename = filename.Replace("GB/T", "GB-T");
 
             if (System.IO.File.Exists(filename))
             {
                 System.IO.File.Delete(filename);
             }
 
-            // A slash in the title would act as a path separator, so "GB/T" becomes "GB-T" in the
-            // name of the file written.
-            string newfilename = filename.Replace("GB/T", "GB-T");
-
-            using (TextWriter file = System.IO.File.CreateText(newfilename))
+            using (TextWriter file = System.IO.File.CreateText(filename))
             {
                 using (new WaitCursor())
                 {

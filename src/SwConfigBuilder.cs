@@ -614,7 +614,7 @@ namespace ToolboxConfiguration
             }
 
             string sConfigGrid = theSolve.GridValues;
-            sConfigGrid = sConfigGrid.Replace(">", "(char)30");
+            sConfigGrid = sConfigGrid.Replace('>', (char)30);
             swToolboxPartSpecArray[3] = sConfigGrid;
 
             if (theSolve.PartNumber != null)

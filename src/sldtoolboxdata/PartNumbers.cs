@@ -70,13 +70,28 @@ namespace sldtoolboxdata
     {
         private static readonly string[] Columns = { "ConfigKey", "ConfigName", "PartNumber", "Description", "Comment", "Designation" };
         private ToolboxFile iFile;
+        private bool iDirty;
 
         internal PartNumbers(ToolboxFile file)
         {
             iFile = file;
         }
 
-        public bool Dirty { get; set; }
+        /// <summary>
+        /// Set when the grid was edited, which the part's save then writes.
+        /// </summary>
+        public bool Dirty
+        {
+            get { return iDirty; }
+            set
+            {
+                iDirty = value;
+                if (value)
+                {
+                    iFile.Dirty = ToolboxDirtyFlags.Dataset | ToolboxDirtyFlags.NeedsSave;
+                }
+            }
+        }
 
         internal static DataTable NewTable()
         {

@@ -365,10 +365,7 @@ namespace sldtoolboxdata
             {
                 return;
             }
-            if ((iPartNumbers != null && iPartNumbers.Dirty) || iCustomConfigNames.Dirty || iCustomDesignations.Dirty || (Dirty & ToolboxDirtyFlags.TBDirtyFlagRules) != ToolboxDirtyFlags.None)
-            {
-                SaveCurrentPartNumbers();
-            }
+            KeepEdits();
             if (iPartNumberID.Length == 0)
             {
                 iPartNumberID = Library.NewPartNumberID(Path.GetFileNameWithoutExtension(iFileName));
@@ -416,7 +413,20 @@ namespace sldtoolboxdata
         /// </summary>
         public void ResetSolver()
         {
+            KeepEdits();
             iSolver = null;
+        }
+
+        /// <summary>
+        /// Takes the grid's edits (or a spreadsheet's import) into the part numbers, before the
+        /// solved table they are in is let go or saved.
+        /// </summary>
+        internal void KeepEdits()
+        {
+            if ((iPartNumbers != null && iPartNumbers.Dirty) || iCustomConfigNames.Dirty || iCustomDesignations.Dirty || (Dirty & ToolboxDirtyFlags.TBDirtyFlagRules) != ToolboxDirtyFlags.None)
+            {
+                SaveCurrentPartNumbers();
+            }
         }
 
         public void ClearSolveTable()
@@ -476,12 +486,13 @@ namespace sldtoolboxdata
         }
 
         /// <summary>
-        /// Part number, description and comment columns filled by an expression are shown
-        /// read-only.
+        /// Off: with it on, the configurations grid gives a cell template only to the part
+        /// number, description and comment columns filled by an expression, and shows no value
+        /// in the other columns.
         /// </summary>
         public bool m_PRJ17317
         {
-            get { return true; }
+            get { return false; }
         }
 
         public bool ShowEditToolBoxDataButton
@@ -661,6 +672,7 @@ namespace sldtoolboxdata
             {
                 Dirty = ToolboxDirtyFlags.Property | ToolboxDirtyFlags.NeedsSave;
                 ResetSolver();
+                RaiseDataChanged(true);
             }
         }
 
@@ -669,11 +681,16 @@ namespace sldtoolboxdata
         /// </summary>
         internal void RenameApplied(string sOld, string sNew)
         {
-            if (iApplied != null && iApplied.Remove(sOld) && sNew != null)
+            bool bApplied = iApplied != null && iApplied.Remove(sOld);
+            if (bApplied && sNew != null)
             {
                 iApplied.Add(sNew);
             }
             ResetSolver();
+            if (bApplied)
+            {
+                RaiseDataChanged(true);
+            }
         }
 
         internal void CopyCustomPropertiesFrom(ToolboxFile file)

@@ -237,6 +237,7 @@ namespace sldtoolboxdata
 
         public void DisposeSolveTable()
         {
+            iFile.KeepEdits();
             iSolveTable = null;
         }
 
