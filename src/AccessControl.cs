@@ -308,7 +308,7 @@ namespace ToolboxConfiguration
 
         private bool _logged_in;
         private bool _protected;
-        private string _password;
+        private string _password = "";
         private string _secret_question;
         private string _secret_answer;
         private DbDatabase _db;

@@ -18,22 +18,6 @@ using EdmLib;
 
 namespace ToolboxConfiguration
 {
-    public class DbRecordset : IDisposable
-    {
-        public void Dispose() { }
-        public DbRecordset(DbDatabase p0) { }
-        public void AddNew() { throw new System.NotImplementedException(); }
-        public void Delete() { throw new System.NotImplementedException(); }
-        public void Edit() { throw new System.NotImplementedException(); }
-        public string GetFieldValue(string p0) { throw new System.NotImplementedException(); }
-        public long GetFieldValueLong(string p0) { throw new System.NotImplementedException(); }
-        public bool IsEOF() { throw new System.NotImplementedException(); }
-        public void MoveNext() { throw new System.NotImplementedException(); }
-        public bool Open(string p0, bool p1) { throw new System.NotImplementedException(); }
-        public void SetFieldValue(string p0, object p1) { throw new System.NotImplementedException(); }
-        public bool Update() { throw new System.NotImplementedException(); }
-    }
-
     public class RsStandards : DbRecordset
     {
         public RsStandards(DbDatabase p0, string p1, bool p2) : base(p0) { }
