@@ -1,10 +1,112 @@
 using System;
+using System.ComponentModel;
 using System.Data;
 using sldtoolboxdata;
 
 
 namespace ToolboxConfiguration
 {
+    /// <summary>
+    /// An item of the list of things that can be configured on the selected node: its name, whether
+    /// it may be changed and whether it has unsaved changes. The expression members serve the items
+    /// of a toolbox file's standard properties, which override them.
+    /// </summary>
+    public class ConfigurableItemBase : INotifyPropertyChanged
+    {
+        private string iName;
+        private bool iReadOnly;
+        private bool iDirty;
+        private string iUserExpression;
+        private string iUserExprSample;
+        protected ToolboxItemBase iToolboxItem;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public ConfigurableItemBase() : this(string.Empty, false)
+        {
+        }
+
+        public ConfigurableItemBase(string sName) : this(sName, false)
+        {
+        }
+
+        public ConfigurableItemBase(string sName, bool bReadOnly)
+        {
+            this.iName = sName;
+            this.iReadOnly = bReadOnly;
+        }
+
+        public string Name
+        {
+            get { return this.iName; }
+        }
+
+        public bool ReadOnly
+        {
+            get { return this.iReadOnly; }
+        }
+
+        public bool IsDirty
+        {
+            get { return this.iDirty; }
+            set { this.iDirty = value; }
+        }
+
+        /// <summary>
+        /// True when a change to the item applies to every item that shares it.
+        /// </summary>
+        public virtual bool IsGlobal
+        {
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Whether the item's expression applies: true, false, or null when mixed or not
+        /// applicable.
+        /// </summary>
+        public virtual bool? CfgTriStateEnabled
+        {
+            get { return null; }
+        }
+
+        public virtual string CfgUserExpression
+        {
+            get { return this.iUserExpression; }
+            set
+            {
+                this.iUserExpression = value;
+                OnPropertyChanged("CfgUserExpression");
+            }
+        }
+
+        /// <summary>
+        /// The value the expression being typed gives, shown as a sample.
+        /// </summary>
+        public virtual string CfgUserExprSample
+        {
+            get { return this.iUserExprSample; }
+            set
+            {
+                this.iUserExprSample = value;
+                OnPropertyChanged("CfgUserExprSample");
+            }
+        }
+
+        /// <summary>
+        /// The toolbox file or folder the item now configures.
+        /// </summary>
+        public virtual void setToolBoxFile(ToolboxItemBase tbItem)
+        {
+            this.iToolboxItem = tbItem;
+        }
+
+        public void OnPropertyChanged(string info)
+        {
+            if (PropertyChanged != null)
+                PropertyChanged(this, new PropertyChangedEventArgs(info));
+        }
+    }
+
     //START HOLE WIZ CODE**************************************************/
     public class CfgItemHoleWizGeneral : ConfigurableItemBase
     {

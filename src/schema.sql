@@ -6,6 +6,33 @@
 
 
 -- Hole standards: standards, hole types, categories and their size tables.
+-- A standard with [hasholes] appears in the hole wizard tree. Its own tables all start with its
+-- TableNamePrefix (a copied standard gets USER<n>_ in front): here those of a standard with the
+-- prefix STD_, whose standards row would name STD_Categories and STD_Types.
+create table [standards] ([name] text, [enabled] boolean, [protected] boolean, [OrderId] integer,
+    [TableNamePrefix] text, [CategoryID] text, [TypeID] text, [DefaultUnits] text,
+    [TypeConvertTable] text, [HasStackComponents] boolean, [HasHoles] boolean, [IsToolbox] boolean,
+    [SwConstEnumValue] integer, [SmartFastenerComponentTables] text, [ScrewClearancesTable] text,
+    [ScrewClearancesExcludedTable] text, [Installed] boolean);
+
+-- Categories: TypeID names a hole-type table.
+create table [STD_Categories] ([name] text, [TypeID] text, [Protected] boolean);
+
+-- Types: CategoryID names the hole-type table that holds the type's rows.
+create table [STD_Types] ([ID] text, [name] text, [CategoryID] text, [HasHoles] boolean,
+    [Protected] boolean);
+
+-- A hole-type table: one row per hole item. ValidHoleTypes is a HoleType value; DataTable names
+-- the size table, its first character standing for the prefix.
+create table [STD_Holes] ([ID] text, [name] text, [Title] text, [ValidHoleTypes] integer,
+    [DataTable] text, [DataTableSortField] text, [SWConst_Enum_Value] integer, [PartNumberID] text,
+    [Enabled] boolean, [HasHoles] boolean, [StackComponent] boolean, [ConfigurationTable] text,
+    [Filename] text, [Protected] boolean);
+
+-- A size table, the thread data and the screw clearances of the standard.
+create table [STD_Sizes] ([key] integer primary key, [enabled] boolean, [SIZE] text);
+create table [STD_data_thrd] ([key] integer primary key, [enabled] boolean, [thd_dia] text);
+create table [STD_ScrewClearances] ([key] integer primary key, [enabled] boolean, [SIZE] text);
 
 
 -- Settings and permissions tables are created by their recordsets when first saved.
