@@ -24,8 +24,7 @@ namespace sldtoolboxdata
             iType = eType;
         }
 
-        // Hides the base's value, which ConfigurableItemBase has no way to let a derived item set.
-        public new bool? CfgTriStateEnabled
+        public override bool? CfgTriStateEnabled
         {
             get
             {
