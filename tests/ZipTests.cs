@@ -1,0 +1,50 @@
+using System.IO;
+using System.Linq;
+using Xceed.FileSystem;
+using Xceed.Zip;
+using Xunit;
+
+namespace ToolboxConfiguration.Tests
+{
+    public class ZipTests
+    {
+        // The zip page names the App, so this makes the same calls it makes: the key from
+        // SldXceedZip, an old archive deleted, each file copied into the archive folder named by
+        // its path from "browser" on, root files into the archive root.
+        [Fact]
+        public void FolderIsZippedAndReadBack()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            string parts = Path.Combine(root, "browser", "ansi inch");
+            Directory.CreateDirectory(parts);
+            File.WriteAllText(Path.Combine(parts, "bolt.sldprt"), "bolt");
+            File.WriteAllText(Path.Combine(root, "toolboxstandards.xml"), "<standards/>");
+            string zipName = Path.Combine(root, "ToolboxExport.zip");
+            File.WriteAllText(zipName, "old");
+
+            Licenser.LicenseKey = SldXceedZip.XceedZip.licenseKey;
+            DiskFile zipFile = new DiskFile(zipName);
+            if (zipFile.Exists)
+                zipFile.Delete();
+            ZipArchive zipArchive = new ZipArchive(zipFile);
+            int indexStart = root.Length + 1;
+            foreach (string fullFileName in new[] { Path.Combine(parts, "bolt.sldprt"), Path.Combine(root, "toolboxstandards.xml") })
+            {
+                string childDirectory = Path.GetDirectoryName(fullFileName);
+                AbstractFolder zipFolder = zipArchive;
+                if (childDirectory.Length > indexStart)
+                    zipFolder = zipArchive.GetFolder(childDirectory.Substring(indexStart));
+                new DiskFile(fullFileName).CopyTo(zipFolder, false);
+            }
+
+            Assert.Equal("<XCEED_ZIP_LICENSE_KEY>", Licenser.LicenseKey);
+            using (System.IO.Compression.ZipArchive zip = new System.IO.Compression.ZipArchive(File.OpenRead(zipName)))
+            {
+                Assert.Equal(new[] { "browser/ansi inch/bolt.sldprt", "toolboxstandards.xml" }, zip.Entries.Select(e => e.FullName).OrderBy(n => n).ToArray());
+                using (StreamReader reader = new StreamReader(zip.GetEntry("browser/ansi inch/bolt.sldprt").Open()))
+                    Assert.Equal("bolt", reader.ReadToEnd());
+            }
+            Directory.Delete(root, true);
+        }
+    }
+}
