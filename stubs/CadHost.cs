@@ -1,6 +1,5 @@
-// STAND-IN for the CAD host program's automation interfaces (namespaces
-// SolidWorks.Interop.sldworks and SolidWorks.Interop.swconst): only the members the program calls,
-// with no behaviour. Nothing here implements them: the running host is got through
+// STAND-IN for the CAD host program's automation interfaces and constants: only the members the
+// program calls, with no behaviour. Nothing here implements them: the running host is got through
 // Marshal.GetActiveObject, which fails here as it does wherever none runs, and the callers take
 // that path. The enum values only need to differ from each other.
 namespace SolidWorks.Interop.sldworks

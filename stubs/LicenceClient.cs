@@ -1,6 +1,6 @@
-// STAND-IN for the licence client of the CAD host program (namespace SWLicensing, class
-// SWLicensing). No licence server can be reached here, so it always refuses: Initialize and
-// CheckOut fail with an error code, and nothing passes the program's licence check.
+// STAND-IN for the licence client of the CAD host program's maker. No licence server can be reached
+// here, so it always refuses: Initialize and CheckOut fail with an error code, and nothing passes
+// the program's licence check.
 using System;
 
 namespace SWLicensing

@@ -1,16 +1,15 @@
-// REPLACEMENT for the spreadsheet program's automation interfaces (namespace
-// Microsoft.Office.Interop.Excel): only the members the program calls. It reads and writes real
-// .xlsx and .xls files through the spreadsheet-file package named in Stubs.csproj instead of
-// driving the program. Cell values come back as the program gives them: numbers as double, text
-// as string, TRUE/FALSE as bool, an empty cell as null, and a range of more than one cell as a
-// 1-based object[,]. As in the program, text put into a cell not formatted as text ("@") is
-// kept as a number or as TRUE/FALSE where it reads as one.
+// REPLACEMENT for the spreadsheet program's automation interfaces: only the members the program
+// calls. It reads and writes real .xlsx and .xls files through the spreadsheet-file package named
+// in Stubs.csproj instead of driving the program. Cell values come back as the program gives them:
+// numbers as double, text as string, TRUE/FALSE as bool, an empty cell as null, and a range of more
+// than one cell as a 1-based object[,]. As in the program, text put into a cell not formatted as
+// text ("@") is kept as a number or as TRUE/FALSE where it reads as one.
 //
-// The callers release every object with Marshal.ReleaseComObject, which takes COM objects only.
-// So each object here extends an empty COM class whose unmanaged part is made in this process
-// (ExtensibleClassFactory) instead of by the program. Under Mono such an object is reached
-// through a proxy, so the objects here reach each other through their members, never through
-// fields or reference identity.
+// The callers release every object with Marshal.ReleaseComObject, which takes COM objects only. So
+// each object here extends an empty COM class whose unmanaged part is made in this process
+// (ExtensibleClassFactory) instead of by the program. Under Mono such an object is reached through
+// a proxy, so the objects here reach each other through their members, never through fields or
+// reference identity.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -8,9 +8,9 @@ namespace ToolboxConfiguration.Tests
 {
     public class ZipTests
     {
-        // The zip page names the App, so this makes the same calls it makes: the key from
-        // SldXceedZip, an old archive deleted, each file copied into the archive folder named by
-        // its path from "browser" on, root files into the archive root.
+        // The zip page names the App, so this makes the calls it makes: the program's key set,
+        // an old archive deleted, each file copied into the archive folder named by its path
+        // from "browser" on, root files into the archive root.
         [Fact]
         public void FolderIsZippedAndReadBack()
         {
