@@ -5,6 +5,8 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Collections.Generic;
+using System.Text;
 
 namespace Xceed.Zip
 {
@@ -36,6 +38,11 @@ namespace Xceed.Zip
             return new Xceed.FileSystem.AbstractFolder(this, sPath.Length == 0 ? "" : sPath + "/");
         }
 
+        /// <summary>
+        /// Appends the file, deflated, after the entries already there and writes the central
+        /// directory anew, so the .zip is complete after every copy without rewriting what it
+        /// holds. A replaced entry's old data stays unlisted in the file.
+        /// </summary>
         internal void AddFile(string sSourceFile, string sEntryName, bool bReplace)
         {
             FileStream source;
@@ -48,25 +55,170 @@ namespace Xceed.Zip
                 throw new IOException("The file '" + sSourceFile + "' cannot be opened for reading.", ex);
             }
             using (source)
-            using (FileStream zipStream = new FileStream(iZipFile.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
-            using (System.IO.Compression.ZipArchive zip = new System.IO.Compression.ZipArchive(zipStream, zipStream.Length == 0 ? ZipArchiveMode.Create : ZipArchiveMode.Update))
+            using (FileStream zip = new FileStream(iZipFile.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
             {
-                ZipArchiveEntry old = zip.Mode == ZipArchiveMode.Update ? zip.GetEntry(sEntryName) : null;
-                if (old != null)
+                if (iDirectory == null)
                 {
-                    if (!bReplace)
+                    iReadDirectory(zip);
+                }
+                byte[] name = Encoding.UTF8.GetBytes(sEntryName);
+                int nOld = iDirectory.FindIndex(e => e.Name == sEntryName);
+                if (nOld >= 0 && !bReplace)
+                {
+                    throw new IOException("The file '" + sEntryName + "' already exists in the zip file.");
+                }
+                DateTime time = File.GetLastWriteTime(sSourceFile);
+                int nDosTime = (time.Hour << 11) | (time.Minute << 5) | (time.Second / 2);
+                int nDosDate = (Math.Max(time.Year - 1980, 0) << 9) | (time.Month << 5) | time.Day;
+                long nOffset = iDataEnd;
+                zip.Position = nOffset;
+                BinaryWriter writer = new BinaryWriter(zip);
+                writer.Write(iHeader(false, nDosTime, nDosDate, 0, 0, 0, name, 0));
+                long nDataStart = zip.Position;
+                uint nCrc = 0xFFFFFFFF;
+                long nLength = 0;
+                using (DeflateStream deflate = new DeflateStream(zip, CompressionMode.Compress, true))
+                {
+                    byte[] buffer = new byte[81920];
+                    int nRead;
+                    while ((nRead = source.Read(buffer, 0, buffer.Length)) > 0)
                     {
-                        throw new IOException("The file '" + sEntryName + "' already exists in the zip file.");
+                        for (int i = 0; i < nRead; i++)
+                        {
+                            nCrc = sCrcTable[(nCrc ^ buffer[i]) & 0xFF] ^ (nCrc >> 8);
+                        }
+                        nLength += nRead;
+                        deflate.Write(buffer, 0, nRead);
                     }
-                    old.Delete();
                 }
-                ZipArchiveEntry entry = zip.CreateEntry(sEntryName);
-                entry.LastWriteTime = File.GetLastWriteTime(sSourceFile);
-                using (Stream target = entry.Open())
+                if (zip.Position == nDataStart)
                 {
-                    source.CopyTo(target);
+                    // Nothing was deflated: an empty file is one empty final block.
+                    zip.Write(new byte[] { 3, 0 }, 0, 2);
                 }
+                nCrc = ~nCrc;
+                iDataEnd = zip.Position;
+                zip.Position = nOffset;
+                writer.Write(iHeader(false, nDosTime, nDosDate, nCrc, iDataEnd - nDataStart, nLength, name, 0));
+                if (nOld >= 0)
+                {
+                    iDirectory.RemoveAt(nOld);
+                }
+                iDirectory.Add(new Entry { Name = sEntryName, Central = iHeader(true, nDosTime, nDosDate, nCrc, iDataEnd - nDataStart, nLength, name, nOffset) });
+                zip.Position = iDataEnd;
+                foreach (Entry e in iDirectory)
+                {
+                    writer.Write(e.Central);
+                }
+                long nDirectorySize = zip.Position - iDataEnd;
+                writer.Write(0x06054b50);
+                writer.Write(0);
+                writer.Write((ushort)iDirectory.Count);
+                writer.Write((ushort)iDirectory.Count);
+                writer.Write((uint)nDirectorySize);
+                writer.Write((uint)iDataEnd);
+                writer.Write((short)0);
+                writer.Flush();
+                zip.SetLength(zip.Position);
             }
+        }
+
+        /// <summary>
+        /// An entry's name and its central directory record.
+        /// </summary>
+        private class Entry
+        {
+            public string Name;
+            public byte[] Central;
+        }
+
+        private static readonly uint[] sCrcTable = iMakeCrcTable();
+
+        /// <summary>
+        /// The entries of the file, and where their data ends; none for an empty file.
+        /// </summary>
+        private List<Entry> iDirectory;
+        private long iDataEnd;
+
+        private void iReadDirectory(FileStream zip)
+        {
+            iDirectory = new List<Entry>();
+            iDataEnd = 0;
+            if (zip.Length == 0)
+            {
+                return;
+            }
+            BinaryReader reader = new BinaryReader(zip);
+            zip.Position = zip.Length - 22;
+            while (reader.ReadUInt32() != 0x06054b50)
+            {
+                zip.Position -= 5;
+            }
+            zip.Position += 6;
+            int nCount = reader.ReadUInt16();
+            reader.ReadUInt32();
+            iDataEnd = reader.ReadUInt32();
+            zip.Position = iDataEnd;
+            for (int i = 0; i < nCount; i++)
+            {
+                byte[] fixedPart = reader.ReadBytes(46);
+                int nName = BitConverter.ToUInt16(fixedPart, 28);
+                byte[] rest = reader.ReadBytes(nName + BitConverter.ToUInt16(fixedPart, 30) + BitConverter.ToUInt16(fixedPart, 32));
+                byte[] central = new byte[46 + rest.Length];
+                fixedPart.CopyTo(central, 0);
+                rest.CopyTo(central, 46);
+                iDirectory.Add(new Entry { Name = Encoding.UTF8.GetString(rest, 0, nName), Central = central });
+            }
+        }
+
+        /// <summary>
+        /// The local header, or with bCentral the central directory record, of a deflated entry
+        /// whose name is UTF-8.
+        /// </summary>
+        private static byte[] iHeader(bool bCentral, int nDosTime, int nDosDate, uint nCrc, long nCompressed, long nLength, byte[] name, long nOffset)
+        {
+            MemoryStream header = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(header);
+            writer.Write(bCentral ? 0x02014b50 : 0x04034b50);
+            if (bCentral)
+            {
+                writer.Write((short)20);
+            }
+            writer.Write((short)20);
+            writer.Write((short)0x0800);
+            writer.Write((short)8);
+            writer.Write((ushort)nDosTime);
+            writer.Write((ushort)nDosDate);
+            writer.Write(nCrc);
+            writer.Write((uint)nCompressed);
+            writer.Write((uint)nLength);
+            writer.Write((ushort)name.Length);
+            writer.Write((short)0);
+            if (bCentral)
+            {
+                writer.Write((short)0);
+                writer.Write((short)0);
+                writer.Write((short)0);
+                writer.Write(0);
+                writer.Write((uint)nOffset);
+            }
+            writer.Write(name);
+            return header.ToArray();
+        }
+
+        private static uint[] iMakeCrcTable()
+        {
+            uint[] table = new uint[256];
+            for (uint n = 0; n < 256; n++)
+            {
+                uint c = n;
+                for (int k = 0; k < 8; k++)
+                {
+                    c = (c & 1) != 0 ? 0xEDB88320 ^ (c >> 1) : c >> 1;
+                }
+                table[n] = c;
+            }
+            return table;
         }
     }
 }
