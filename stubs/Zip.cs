@@ -1,7 +1,8 @@
-// REPLACEMENT for the zip library the program licenses, written over System.IO.Compression: only
-// the members the program calls. A file copied into a folder of a ZipArchive is written at once
-// into the real .zip file under the folder's path; DiskFile acts on a real file. The licence key is
-// kept as the program sets it.
+// REPLACEMENT for the zip library the program licenses: only the members the program calls. A file
+// copied into a folder of a ZipArchive is deflated (System.IO.Compression) and appended at once to
+// the real .zip file under the folder's path, which is complete after every copy (plain zip
+// records: up to 4 GB and 65535 entries). DiskFile acts on a real file. The licence key is kept as
+// the program sets it.
 using System;
 using System.IO;
 using System.IO.Compression;
