@@ -183,7 +183,7 @@ namespace ToolboxConfiguration
 				invalidPath = true;
             }
 
-			var fileFolder = Path.GetDirectoryName(_zip_File_folder);
+			var fileFolder = string.IsNullOrEmpty(_zip_File_folder) ? "" : Path.GetDirectoryName(_zip_File_folder);
 			if(!Directory.Exists(fileFolder))
             {
 				invalidPath = true;
