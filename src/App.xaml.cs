@@ -272,10 +272,24 @@ namespace ToolboxConfiguration
         {
         }
 
+        /// <summary>
+        /// The library parts page solves its selected part again, so the grid shows the part's
+        /// data as it now is. Called from worker threads too.
+        /// </summary>
         public void RefreshWindow()
         {
+            Dispatcher.Invoke(new Action(() =>
+            {
+                ToolboxConfigureNavigation window = MainWindow as ToolboxConfigureNavigation;
+                if (window != null && window.ToolboxFrame.Content is PageToolboxData_c)
+                    ((PageToolboxData_c)window.ToolboxFrame.Content).RefreshSolveTable();
+            }));
         }
 
+        /// <summary>
+        /// The task pane is the CAD host program's; none runs beside this program, so there is
+        /// nothing of it to refresh.
+        /// </summary>
         public void purgeRefreshTaskPaneContent()
         {
         }
