@@ -1,0 +1,38 @@
+using Microsoft.Win32;
+using Xunit;
+
+namespace ToolboxConfiguration.Tests
+{
+    public class AddinManagerTests
+    {
+        // The add-ins are the GUID-named keys under the manager's registration key; only one
+        // that loads and connects keeps the browser's clients connected. A zero default value
+        // disables an add-in, so it does not load.
+        [Fact]
+        public void StartsWithNoAddinAndShutsDownAfterOneThatDoesNotLoad()
+        {
+            const string sKey = "SOFTWARE\\SolidWorks\\Applications\\SolidWorks Toolbox Browser\\Addins\\2026\\{5F0C1D2E-7A4B-4C39-9E61-2B8D3F4A6C10}";
+            Registry.LocalMachine.DeleteSubKeyTree(sKey, false);
+            tbcAddinManager manager = new tbcAddinManager();
+            Assert.True(manager.Initialize(null));
+            Assert.Null(manager.PdmDriver);
+            Assert.True(manager.Shutdown());
+
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(sKey))
+            {
+                key.SetValue("Title", "Disabled add-in");
+                key.SetValue("", 0);
+            }
+            try
+            {
+                manager = new tbcAddinManager();
+                Assert.False(manager.Initialize(null));
+                Assert.Null(manager.PdmDriver);
+            }
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(sKey);
+            }
+        }
+    }
+}
