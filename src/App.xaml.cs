@@ -264,7 +264,7 @@ namespace ToolboxConfiguration
 
         public void SetConfigured(bool bConfigured, bool bReverted)
         {
-            TbReg reg = new TbReg("Solidworks Toolbox Browser");
+            TbReg reg = new TbReg("General");
             reg.SetValue("Configured", bConfigured);
         }
 
@@ -305,7 +305,7 @@ namespace ToolboxConfiguration
             {
                 sw.WriteLine("ToolboxSettings: " + (_settings.test(sw) ? "passed" : "FAILED"));
                 sw.WriteLine("AccessControl: " + (_access_control.test(sw) ? "passed" : "FAILED"));
-                sw.WriteLine("TbReg: " + (new TbReg("Solidworks Toolbox Browser").Test(sw) ? "passed" : "FAILED"));
+                sw.WriteLine("TbReg: " + (new TbReg("General").Test(sw) ? "passed" : "FAILED"));
             }
             System.Diagnostics.Process.Start(sLogFile);
         }

@@ -41,6 +41,11 @@ namespace sldtoolboxconfigureaddin
             }
             if (iAddinObject == null)
             {
+                // A class the machine has not registered cannot be created.
+                if (Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("CLSID\\" + iClassId.ToString("B")) == null)
+                {
+                    return false;
+                }
                 try
                 {
                     Type addinType = Type.GetTypeFromCLSID(iClassId, false);

@@ -1,3 +1,4 @@
+using System.Reflection;
 using Microsoft.Win32;
 using Xunit;
 
@@ -6,22 +7,23 @@ namespace ToolboxConfiguration.Tests
     public class AddinManagerTests
     {
         // The add-ins are the GUID-named keys under the manager's registration key; only one
-        // that loads and connects keeps the browser's clients connected. A zero default value
-        // disables an add-in, so it does not load.
+        // that loads and connects keeps the browser's clients connected. An add-in whose class
+        // cannot be created does not load.
         [Fact]
         public void StartsWithNoAddinAndShutsDownAfterOneThatDoesNotLoad()
         {
-            const string sKey = "SOFTWARE\\SolidWorks\\Applications\\SolidWorks Toolbox Browser\\Addins\\2026\\{5F0C1D2E-7A4B-4C39-9E61-2B8D3F4A6C10}";
-            Registry.LocalMachine.DeleteSubKeyTree(sKey, false);
             tbcAddinManager manager = new tbcAddinManager();
+            string sKey = typeof(tbcAddinManager).GetField("m_strAddinRegistrationKeyName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager)
+                + "\\{5F0C1D2E-7A4B-4C39-9E61-2B8D3F4A6C10}";
+            Registry.LocalMachine.DeleteSubKeyTree(sKey, false);
             Assert.True(manager.Initialize(null));
             Assert.Null(manager.PdmDriver);
             Assert.True(manager.Shutdown());
 
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(sKey))
             {
-                key.SetValue("Title", "Disabled add-in");
-                key.SetValue("", 0);
+                key.SetValue("Title", "Unregistered add-in");
+                key.SetValue("", 1);
             }
             try
             {
