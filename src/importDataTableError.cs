@@ -64,6 +64,13 @@ namespace ToolboxConfiguration
     }
 
     /// <summary>
+    /// The data-table editor's name for the same error list.
+    /// </summary>
+    public class dataTableError : importDataTableError
+    {
+    }
+
+    /// <summary>
     /// ErrorStatus is set only by the five-argument constructor. It is not part of the grid, the
     /// sheet or the text output.
     /// </summary>

@@ -9,6 +9,7 @@ using System.IO;
 using Microsoft.Win32;
 using System.Security.AccessControl;
 using System.Security.Principal;
+using sldtoolboxdata;
 
 
 namespace ToolboxConfiguration
@@ -21,6 +22,7 @@ namespace ToolboxConfiguration
         importDataTableError tableErros;
         List<string> iErrorList;
         HwHoleItem iComponent;  
+        protected ToolboxFile iFile;
 
         /// <summary>
         /// Save As reads tableErros and iComponent, and this constructor sets neither of them. Only
@@ -174,8 +176,10 @@ namespace ToolboxConfiguration
         }
         private void OnCopyData(object sender, RoutedEventArgs e)
         {
-            HwBase node = iComponent.Parent;
-            string name = iComponent.Name;
+            // The data-table editor's window has a part instead of a hole item, and names the
+            // file after the part's title.
+            HwBase node = iComponent != null ? iComponent.Parent : null;
+            string name = iComponent != null ? iComponent.Name : iFile.Title;
             // Builds the item's path by prefixing ancestor names up to a top or standards node,
             // which is itself left out. With parent "A" and item "B" the result is "A\B".
             while (node != null && !(node is HwTopNode ||
@@ -540,6 +544,18 @@ namespace ToolboxConfiguration
             {
                 return Application.Current as tbConfigureApp;
             }
+        }
+    }
+
+    /// <summary>
+    /// The error window of the data-table editor: the same list and Save As, for a part.
+    /// </summary>
+    public class dataTableErrorWindow_c : importdataTableErrorWindow_c
+    {
+        public dataTableErrorWindow_c(dataTableError errorList, ToolboxFile tb)
+            : base(errorList, (HwHoleItem)null)
+        {
+            iFile = tb;
         }
     }
 }
