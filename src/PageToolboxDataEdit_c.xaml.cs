@@ -1270,10 +1270,7 @@ namespace ToolboxConfiguration
                 }
                 if (parent != null && seletedItemsList != null)
                 {
-                    for (int i = 0; i < seletedItemsList.Count; i++)
-                    {
-                        seletedItemsList.Remove(seletedItemsList[i]);
-                    }
+                    seletedItemsList.Clear();
                     seletedItemsList = null;
                 }
             }
@@ -1306,10 +1303,7 @@ namespace ToolboxConfiguration
                             DataRowView Temprow = seletedItemsList[i];
                             parentGrid.SelectedItems.Add(Temprow);
                         }
-                        for (int i = 0; i < seletedItemsList.Count; i++)
-                        {
-                            seletedItemsList.Remove(seletedItemsList[i]);
-                        }
+                        seletedItemsList.Clear();
                     }
                 }
             }
@@ -1466,7 +1460,7 @@ namespace ToolboxConfiguration
 						row[ItemNameIndex] = "";
 						int Grid_Item_Number = seltable.Columns.IndexOf("Grid_Item_Number");
 						int selrow = seltable.Rows.Count - 1;
-						string val = seltable.Rows[selrow][Grid_Item_Number] as string;
+						string val = seltable.Rows[selrow][Grid_Item_Number].ToString();
 						if (!string.IsNullOrEmpty(val))
 						{
 							int ItemNumber = (int)seltable.Rows[selrow][Grid_Item_Number];
@@ -3216,9 +3210,9 @@ namespace ToolboxConfiguration
 							{
 								if (i == 0)
 								{
-									// In practice the first row passes only when its type is
-									// STRING_COMBO, in any case.
-									if (!val1.ToUpper().Equals("STRING_COMBO") || val1.ToUpper().Equals("NUMERIC_COMBO"))
+									// The first row passes only when its type is STRING_COMBO or
+									// NUMERIC_COMBO, in any case.
+									if (!(val1.ToUpper().Equals("STRING_COMBO") || val1.ToUpper().Equals("NUMERIC_COMBO")))
 									{
 										string rowIndex = (i + 1).ToString();
 										errorDesciption.AddError("config", "Grid_Item_Type", rowIndex, "error", "Invalid value ");
@@ -3992,7 +3986,8 @@ namespace ToolboxConfiguration
 		/// Rebuilds the component's dataset in tab order from copies of the edited tables.
 		/// Userlib_data and partnumbers, which are never shown, are copied back from the current
 		/// dataset. Each goes into the slot whose loop index equals its old position; e.g. a table
-		/// at old index 2 is added before the third edited table.
+		/// at old index 2 is added before the third edited table. One whose old position lies past
+		/// the edited tables goes at the end.
 		/// </summary>
 		private void restoreDataTables()
 		{
@@ -4081,6 +4076,10 @@ namespace ToolboxConfiguration
 				}
 				newItemDataset.Tables.Add(newTable1);
 			}
+			if (Userlib_dataindex >= iDatabaseTables.Count)
+				newItemDataset.Tables.Add(globalDataSet.Tables[Userlib_dataindex].Copy());
+			if (partnumbersindex >= iDatabaseTables.Count)
+				newItemDataset.Tables.Add(globalDataSet.Tables[partnumbersindex].Copy());
 			_the_fastener.ItemDataSet = newItemDataset;
 		}
 

@@ -920,7 +920,7 @@ namespace ToolboxConfiguration
                             }
                             else
                             {
-                                // The column type comes from the first data row only. A Double
+                                // The column type comes from the first data row only. A numeric
                                 // cell gives a String column, any other cell type is kept as it
                                 // is, and an empty cell gives String. If the sheet has only a
                                 // header row, the DataColumn default applies.
@@ -930,7 +930,7 @@ namespace ToolboxConfiguration
                                     {
                                         Type ty = values[2, i].GetType();
 
-                                        if (ty.Name.Equals("Double") || ty.Equals("Int32") || ty.Equals("Int64"))
+                                        if (ty.Name.Equals("Double") || ty.Name.Equals("Int32") || ty.Name.Equals("Int64"))
                                         {
                                             sc.DataType = System.Type.GetType("System.String");
                                         }
@@ -976,7 +976,7 @@ namespace ToolboxConfiguration
                                     else if (values[2, j] != null)
                                     {
                                         Type ty = values[2, j].GetType();
-                                        if (ty.Name.Equals("Double") || ty.Equals("Int32") || ty.Equals("Int64"))
+                                        if (ty.Name.Equals("Double") || ty.Name.Equals("Int32") || ty.Name.Equals("Int64"))
                                         {
                                             dr[(string)values[1, j]] = 0;
                                         }

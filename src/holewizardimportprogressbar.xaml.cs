@@ -999,7 +999,7 @@ namespace ToolboxConfiguration
                             {
                                 nCol.DataType = Type.GetType("System.Int64");
                             }
-                            else if (type.Name.Equals("Double") || type.Equals("Int32") || type.Equals("Int64"))
+                            else if (type.Name.Equals("Double") || type.Name.Equals("Int32") || type.Name.Equals("Int64"))
                             {
                                 // Value2 returns numbers as Double, so numeric columns are kept as
                                 // text and checked as text later.
@@ -1046,7 +1046,7 @@ namespace ToolboxConfiguration
                                     {
                                         type = values[r, i].GetType();
                                     }
-                                    if (type.Name.Equals("Double") || type.Equals("Int32") || type.Equals("Int64"))
+                                    if (type.Name.Equals("Double") || type.Name.Equals("Int32") || type.Name.Equals("Int64"))
                                     {
                                         nRow[(string)values[1, i]] = 0;
                                     }

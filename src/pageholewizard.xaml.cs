@@ -861,7 +861,7 @@ namespace ToolboxConfiguration
                                                 if (columnName.ToLower().Equals("enabled"))
                                                 {
                                                     Type dataType = indata.Columns[j1].DataType;
-                                                    Type newRowType = newRow.Table.Columns[j1].DataType;
+                                                    Type newRowType = newRow.Table.Columns[columnName].DataType;
 
                                                     //values read from database as DBNull so Datatype is "System.DBNull" Not the declared type.
 
@@ -1018,7 +1018,7 @@ namespace ToolboxConfiguration
                                                 // Columns whose names end in "key", in any case, are
                                                 // not copied on append. Appended rows keep the
                                                 // target table's default for them.
-                                                if (!columnName.ToLower().EndsWith("key"))
+                                                else if (!columnName.ToLower().EndsWith("key"))
                                                 {
                                                     newRow[columnName] = newDBTable.Rows[k][j1];
                                                 }
@@ -1521,11 +1521,11 @@ namespace ToolboxConfiguration
                     if (i == 2)
                     {
                         // The third position accepts "screw clearances" in any case. Otherwise it
-                        // must equal the table's name exactly.
+                        // must equal the localized Screw Clearances text exactly.
                         if (!(sheet_nm.ToLower()).Equals("screw clearances"))
                         {
                             String tableName = App.GetResourceString(ResourceStrings.textScrewClearances);
-                            if (!sheet_nm.Equals(cat_nm))
+                            if (!sheet_nm.Equals(tableName))
                             {
                                 string description = "Sheet: unexpected name or order";
                                 String key = cat_nm;

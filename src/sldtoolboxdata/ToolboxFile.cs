@@ -319,15 +319,16 @@ namespace sldtoolboxdata
             file.iParent = destDir;
             file.iPartNumberID = destDir.Library.NewPartNumberID(Path.GetFileNameWithoutExtension(sFilename));
             file.iDataSet = new DataSet();
-            file.SetPropertyValue("TBOX_Title", Path.GetFileNameWithoutExtension(sFilename));
-            file.SetPropertyValue("TBOX_Enabled", "True");
-            file.SetPropertyValue("TBOX_IsUserPart", "True");
-            file.SetPropertyValue("TBOX_ComponentSource", "UserAddedWithoutData");
+            // config goes first: the data editor takes the first table for config.
             DataTable config = NewConfigTable();
             config.Rows.Add(1, "", "Hidden", true, false, "Userlib_data", "[ConfigName]", "", "", "", "", "", "");
             config.Rows.Add(998, "Comment", "Hidden", false, false, "", "", "", "", "", "", "", "");
             config.Rows.Add(999, "Configuration Name", "Edit", false, false, "Userlib_data", "[ConfigName]", "", "", "", "", "", "999");
             file.iDataSet.Tables.Add(config);
+            file.SetPropertyValue("TBOX_Title", Path.GetFileNameWithoutExtension(sFilename));
+            file.SetPropertyValue("TBOX_Enabled", "True");
+            file.SetPropertyValue("TBOX_IsUserPart", "True");
+            file.SetPropertyValue("TBOX_ComponentSource", "UserAddedWithoutData");
             DataTable data = file.iDataSet.Tables.Add("Userlib_data");
             data.Columns.Add("Enabled", typeof(bool));
             data.Columns.Add("ConfigName", typeof(string));
