@@ -1040,11 +1040,12 @@ namespace ToolboxConfiguration
                                 }
                                 else
                                 {
-                                    // set value to 0 or "" depending on the type
+                                    // set value to 0 or "" depending on the type of the first
+                                    // data row, as the column type is taken
                                     Type type = Type.GetType("System.String");
-                                    if (values[r, i] != null)
+                                    if (values[2, i] != null)
                                     {
-                                        type = values[r, i].GetType();
+                                        type = values[2, i].GetType();
                                     }
                                     if (type.Name.Equals("Double") || type.Name.Equals("Int32") || type.Name.Equals("Int64"))
                                     {
@@ -1056,8 +1057,6 @@ namespace ToolboxConfiguration
                                     }
                                     else if (type.Name.Equals("String"))
                                     {
-                                        // values[r, i] is null in this branch, so type stays
-                                        // String and the cell is set to an empty string.
                                         nRow[(string)values[1, i]] = "";
                                     }
                                 }
