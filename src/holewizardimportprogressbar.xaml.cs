@@ -999,7 +999,7 @@ namespace ToolboxConfiguration
                             {
                                 nCol.DataType = Type.GetType("System.Int64");
                             }
-                            else if (type.Name.Equals("Double") || type.Equals("Int32") || type.Equals("Int64"))
+                            else if (type.Name.Equals("Double") || type.Name.Equals("Int32") || type.Name.Equals("Int64"))
                             {
                                 // Value2 returns numbers as Double, so numeric columns are kept as
                                 // text and checked as text later.
@@ -1040,13 +1040,14 @@ namespace ToolboxConfiguration
                                 }
                                 else
                                 {
-                                    // set value to 0 or "" depending on the type
+                                    // set value to 0 or "" depending on the type of the first
+                                    // data row, as the column type is taken
                                     Type type = Type.GetType("System.String");
-                                    if (values[r, i] != null)
+                                    if (values[2, i] != null)
                                     {
-                                        type = values[r, i].GetType();
+                                        type = values[2, i].GetType();
                                     }
-                                    if (type.Name.Equals("Double") || type.Equals("Int32") || type.Equals("Int64"))
+                                    if (type.Name.Equals("Double") || type.Name.Equals("Int32") || type.Name.Equals("Int64"))
                                     {
                                         nRow[(string)values[1, i]] = 0;
                                     }
@@ -1056,8 +1057,6 @@ namespace ToolboxConfiguration
                                     }
                                     else if (type.Name.Equals("String"))
                                     {
-                                        // values[r, i] is null in this branch, so type stays
-                                        // String and the cell is set to an empty string.
                                         nRow[(string)values[1, i]] = "";
                                     }
                                 }
