@@ -1,7 +1,10 @@
 using System.Data;
+using System.IO;
 using System.Linq;
+using Microsoft.Office.Interop.Excel;
 using sldtoolboxdata;
 using Xunit;
+using DataTable = System.Data.DataTable;
 
 namespace ToolboxConfiguration.Tests
 {
@@ -64,6 +67,27 @@ namespace ToolboxConfiguration.Tests
             Assert.Equal(2.5, NumberUtil.ConverToDouble("2,5"));
             Assert.Equal(12.0, NumberUtil.ConverToDouble("12"));
             Assert.Equal(0.0, NumberUtil.ConverToDouble("M6"));
+        }
+    
+        /// <summary>
+        /// The import reads the same layout back; it names the App, so it cannot run here.
+        /// </summary>
+        [Fact]
+        public void ExportsAPartsPartNumbersToASpreadsheet()
+        {
+            ToolboxFile hex = TestLibrary.Hex(new TestLibrary().Open());
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xlsx");
+            string error = "";
+            Assert.True(new ExcelImportExport(file, null).Export(hex, ref error), error);
+
+            Worksheet sheet = (Worksheet)new ApplicationClass().Workbooks.Open(file).Sheets[1];
+            Assert.Equal("HEX_BOLT", sheet.get_Range("B2", "B2").Value2);
+            Assert.Equal(new object[] { "Configuration Name", "Size", "Length", "Part Number", "Description", "Comment" },
+                Enumerable.Range(1, 6).Select(c => ((Range)sheet.Cells[4, c]).Value2));
+            Assert.Equal(new object[] { "M6x20", "M6", "20", "HB-620", "Hex bolt M6x20" },
+                Enumerable.Range(1, 5).Select(c => ((Range)sheet.Cells[6, c]).Value2));
+            Assert.Equal("M8x40", sheet.get_Range("A8", "A8").Value2);
+            Assert.Null(sheet.get_Range("A9", "A9").Value2);
         }
     }
 }
