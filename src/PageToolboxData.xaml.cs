@@ -871,7 +871,8 @@ namespace ToolboxConfiguration
                 Button obj = sender as Button;
                 DataRowView rowView = item.DataContext as DataRowView;
                 // This handler never removes the last row; a delete happens only while the table
-                // shows more than one row. The row is only marked Deleted, so the save sees it.
+                // shows more than one row. The row is only marked Deleted, so a save that writes
+                // the table's changes still sees it.
                 if (rowView.DataView.Count > 1)
                 {
                     // Delete the Row from the DataTable
