@@ -75,7 +75,8 @@ namespace ToolboxConfiguration
                 ToolboxDirectory parentDir = (ToolboxDirectory)(td.Parent);
                 // Walks up to the root, clearing Dirty on each ancestor whose flags include all
                 // EnabledNone bits. Every ancestor must be a ToolboxDirectory or the cast throws.
-                while (parentDir.Parent != null)
+                // The root, which may be purged too, has no parent to walk from.
+                while (parentDir != null && parentDir.Parent != null)
                 {
                     if ((parentDir.Parent.Dirty & ToolboxDirtyFlags.EnabledNone) == ToolboxDirtyFlags.EnabledNone)
                     {
