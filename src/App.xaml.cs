@@ -47,6 +47,7 @@ namespace ToolboxConfiguration
                 return;
             }
             _database_file = databases[0];
+            SetDatabaseWritable(true);
             _database = new DbDatabase(_database_file, true);
             if (!_database.Open(false, ref sError))
             {
@@ -262,14 +263,30 @@ namespace ToolboxConfiguration
         {
         }
 
+        /// <summary>
+        /// Records for this user that the library has been configured.
+        /// </summary>
         public void SetConfigured(bool bConfigured, bool bReverted)
         {
             TbReg reg = new TbReg("General");
             reg.SetValue("Configured", bConfigured);
         }
 
+        /// <summary>
+        /// The database file is writable only while the program runs: it is made writable at the
+        /// start and read-only again at the close. Where the user may not change the file, it
+        /// stays as it is and BlockAllSaves tells.
+        /// </summary>
         public void SetDatabaseWritable(bool bWritable)
         {
+            try
+            {
+                FileAttributes attributes = File.GetAttributes(_database_file);
+                File.SetAttributes(_database_file, bWritable ? attributes & ~FileAttributes.ReadOnly : attributes | FileAttributes.ReadOnly);
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace ToolboxConfiguration.Tests
             using (RsType rs = new RsType(db, "Select * from [STD_Holes] where [ValidHoleTypes]=" + ((int)HoleType.eCounterbore).ToString(), true))
             {
                 Assert.Equal("Socket Head", rs.Title);
-                Assert.Equal("STD_" + rs.DataTable.Substring(1), "STD_Sizes");
+                Assert.Equal("STD_Sizes", "STD_" + rs.DataTable.Substring(1));
                 Assert.Equal("val(SIZE)", rs.DataTableSortField);
                 Assert.Equal(7, rs.SWConst_Enum_Value);
                 Assert.Equal("PN1", rs.PartNumberID);
