@@ -84,15 +84,18 @@ namespace sldtoolboxconfigureaddin
         }
     }
 
-    public class tbcSwBrowserDllPdmDriver : IDisposable
+    /// <summary>
+    /// One instance of T, kept until disposed.
+    /// </summary>
+    public class tbcSwBrowserDllSingleton<T> : IDisposable where T : tbcSwBrowserDllSingleton<T>, new()
     {
-        private static tbcSwBrowserDllPdmDriver sInstance;
+        private static T sInstance;
 
-        public static tbcSwBrowserDllPdmDriver GetInstance()
+        public static T GetInstance()
         {
             if (sInstance == null)
             {
-                sInstance = new tbcSwBrowserDllPdmDriver();
+                sInstance = new T();
             }
             return sInstance;
         }
@@ -106,26 +109,12 @@ namespace sldtoolboxconfigureaddin
         }
     }
 
-    public class tbcSwBrowserDllApplicationHolder : IDisposable
+    public class tbcSwBrowserDllPdmDriver : tbcSwBrowserDllSingleton<tbcSwBrowserDllPdmDriver>
     {
-        private static tbcSwBrowserDllApplicationHolder sInstance;
+    }
 
-        public static tbcSwBrowserDllApplicationHolder GetInstance()
-        {
-            if (sInstance == null)
-            {
-                sInstance = new tbcSwBrowserDllApplicationHolder();
-            }
-            return sInstance;
-        }
-
-        public void Dispose()
-        {
-            if (sInstance == this)
-            {
-                sInstance = null;
-            }
-        }
+    public class tbcSwBrowserDllApplicationHolder : tbcSwBrowserDllSingleton<tbcSwBrowserDllApplicationHolder>
+    {
     }
 
     /// <summary>

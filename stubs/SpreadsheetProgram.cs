@@ -62,7 +62,7 @@ namespace Microsoft.Office.Interop.Excel
         Sheets Worksheets { get; }
         void Save();
         /// <summary>
-        /// With SaveChanges true the workbook is written first, to Filename when one is given.
+        /// With SaveChanges true the workbook is written to Filename first.
         /// </summary>
         void Close(object SaveChanges, object Filename, object RouteWorkbook);
     }
@@ -75,12 +75,12 @@ namespace Microsoft.Office.Interop.Excel
     {
         int Count { get; }
         /// <summary>
-        /// Adds Count sheets (one when missing) after After, else before Before, else before the
-        /// active sheet; the last one added becomes active and is returned.
+        /// Adds one sheet after After, else before the active sheet; it becomes active and is
+        /// returned.
         /// </summary>
         object Add(object Before, object After, object Count, object Type);
         /// <summary>
-        /// A sheet by its 1-based position or its name.
+        /// A sheet by its 1-based position.
         /// </summary>
         object get_Item(object Index);
         Sheets Item { get; }
@@ -335,7 +335,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             if (SaveChanges is bool && (bool)SaveChanges)
             {
-                SaveAs(SpreadsheetComParts.IsGiven(Filename) ? (string)Filename : iPath);
+                SaveAs((string)Filename);
             }
             iWorkbooks.Remove(iId);
         }
@@ -459,40 +459,21 @@ namespace Microsoft.Office.Interop.Excel
         public object Add(object Before, object After, object Count, object Type)
         {
             IWorkbook book = iWorkbook.Book;
-            int nCount = SpreadsheetComParts.IsGiven(Count) ? Convert.ToInt32(Count) : 1;
-            ISheet added = null;
-            for (int i = 0; i < nCount; i++)
+            int nPosition = SpreadsheetComParts.IsGiven(After) ? book.GetSheetIndex(((Worksheet)After).Name) + 1 : book.GetSheetIndex(iWorkbook.ActiveSheet);
+            int nName = book.NumberOfSheets + 1;
+            while (book.GetSheet("Sheet" + nName) != null)
             {
-                int nPosition;
-                if (SpreadsheetComParts.IsGiven(After))
-                {
-                    nPosition = book.GetSheetIndex(((Worksheet)After).Name) + 1 + i;
-                }
-                else if (SpreadsheetComParts.IsGiven(Before))
-                {
-                    nPosition = book.GetSheetIndex(((Worksheet)Before).Name);
-                }
-                else
-                {
-                    nPosition = book.GetSheetIndex(iWorkbook.ActiveSheet);
-                }
-                int nName = book.NumberOfSheets + 1;
-                while (book.GetSheet("Sheet" + nName) != null)
-                {
-                    nName++;
-                }
-                added = book.CreateSheet("Sheet" + nName);
-                book.SetSheetOrder(added.SheetName, nPosition);
-                iWorkbook.ActiveSheet = added;
+                nName++;
             }
+            ISheet added = book.CreateSheet("Sheet" + nName);
+            book.SetSheetOrder(added.SheetName, nPosition);
+            iWorkbook.ActiveSheet = added;
             return new WorksheetObject(iWorkbook, added);
         }
 
         public object get_Item(object Index)
         {
-            IWorkbook book = iWorkbook.Book;
-            ISheet sheet = Index is string ? book.GetSheet((string)Index) : book.GetSheetAt(Convert.ToInt32(Index) - 1);
-            return new WorksheetObject(iWorkbook, sheet);
+            return new WorksheetObject(iWorkbook, iWorkbook.Book.GetSheetAt(Convert.ToInt32(Index) - 1));
         }
 
         public Sheets Item
@@ -585,12 +566,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             int nRow1, nColumn1, nRow2, nColumn2;
             iParseAddress((string)Cell1, out nRow1, out nColumn1);
-            nRow2 = nRow1;
-            nColumn2 = nColumn1;
-            if (SpreadsheetComParts.IsGiven(Cell2))
-            {
-                iParseAddress((string)Cell2, out nRow2, out nColumn2);
-            }
+            iParseAddress((string)Cell2, out nRow2, out nColumn2);
             return new RangeObject(iWorkbook, iSheet, Math.Min(nRow1, nRow2), Math.Min(nColumn1, nColumn2), Math.Max(nRow1, nRow2), Math.Max(nColumn1, nColumn2));
         }
 
@@ -669,8 +645,7 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         /// <summary>
-        /// A single value goes into every cell; a one-dimensional array fills each row from the
-        /// left, a two-dimensional one fills the block.
+        /// A single value goes into every cell; an array fills each row from the left.
         /// </summary>
         public void set_Value(object RangeValueDataType, object value)
         {
@@ -683,16 +658,9 @@ namespace Microsoft.Office.Interop.Excel
                     {
                         iSetValue(r, c, value);
                     }
-                    else if (values.Rank == 1)
+                    else if (c - iColumn1 < values.Length)
                     {
-                        if (c - iColumn1 < values.Length)
-                        {
-                            iSetValue(r, c, values.GetValue(values.GetLowerBound(0) + c - iColumn1));
-                        }
-                    }
-                    else if (r - iRow1 < values.GetLength(0) && c - iColumn1 < values.GetLength(1))
-                    {
-                        iSetValue(r, c, values.GetValue(values.GetLowerBound(0) + r - iRow1, values.GetLowerBound(1) + c - iColumn1));
+                        iSetValue(r, c, values.GetValue(c - iColumn1));
                     }
                 }
             }

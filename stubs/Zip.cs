@@ -17,7 +17,7 @@ namespace Xceed.Zip
     }
 
     /// <summary>
-    /// The root folder of a .zip file; the file is made when the first file is copied in.
+    /// The root folder of a .zip file; the file is made anew when the first file is copied in.
     /// </summary>
     public class ZipArchive : Xceed.FileSystem.AbstractFolder
     {
@@ -35,16 +35,15 @@ namespace Xceed.Zip
         /// </summary>
         public Xceed.FileSystem.AbstractFolder GetFolder(string sFolderName)
         {
-            string sPath = sFolderName.Replace('\\', '/').Trim('/');
-            return new Xceed.FileSystem.AbstractFolder(this, sPath.Length == 0 ? "" : sPath + "/");
+            return new Xceed.FileSystem.AbstractFolder(this, sFolderName.Replace('\\', '/').Trim('/') + "/");
         }
 
         /// <summary>
         /// Appends the file, deflated, after the entries already there and writes the central
         /// directory anew, so the .zip is complete after every copy without rewriting what it
-        /// holds. A replaced entry's old data stays unlisted in the file.
+        /// holds.
         /// </summary>
-        internal void AddFile(string sSourceFile, string sEntryName, bool bReplace)
+        internal void AddFile(string sSourceFile, string sEntryName)
         {
             FileStream source;
             try
@@ -56,18 +55,13 @@ namespace Xceed.Zip
                 throw new IOException("The file '" + sSourceFile + "' cannot be opened for reading.", ex);
             }
             using (source)
-            using (FileStream zip = new FileStream(iZipFile.FullName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+            using (FileStream zip = new FileStream(iZipFile.FullName, iDirectory == null ? FileMode.Create : FileMode.Open, FileAccess.ReadWrite))
             {
                 if (iDirectory == null)
                 {
-                    iReadDirectory(zip);
+                    iDirectory = new List<byte[]>();
                 }
                 byte[] name = Encoding.UTF8.GetBytes(sEntryName);
-                int nOld = iDirectory.FindIndex(e => e.Name == sEntryName);
-                if (nOld >= 0 && !bReplace)
-                {
-                    throw new IOException("The file '" + sEntryName + "' already exists in the zip file.");
-                }
                 DateTime time = File.GetLastWriteTime(sSourceFile);
                 int nDosTime = (time.Hour << 11) | (time.Minute << 5) | (time.Second / 2);
                 int nDosDate = (Math.Max(time.Year - 1980, 0) << 9) | (time.Month << 5) | time.Day;
@@ -101,15 +95,11 @@ namespace Xceed.Zip
                 iDataEnd = zip.Position;
                 zip.Position = nOffset;
                 writer.Write(iHeader(false, nDosTime, nDosDate, nCrc, iDataEnd - nDataStart, nLength, name, 0));
-                if (nOld >= 0)
-                {
-                    iDirectory.RemoveAt(nOld);
-                }
-                iDirectory.Add(new Entry { Name = sEntryName, Central = iHeader(true, nDosTime, nDosDate, nCrc, iDataEnd - nDataStart, nLength, name, nOffset) });
+                iDirectory.Add(iHeader(true, nDosTime, nDosDate, nCrc, iDataEnd - nDataStart, nLength, name, nOffset));
                 zip.Position = iDataEnd;
-                foreach (Entry e in iDirectory)
+                foreach (byte[] central in iDirectory)
                 {
-                    writer.Write(e.Central);
+                    writer.Write(central);
                 }
                 long nDirectorySize = zip.Position - iDataEnd;
                 writer.Write(0x06054b50);
@@ -124,53 +114,13 @@ namespace Xceed.Zip
             }
         }
 
-        /// <summary>
-        /// An entry's name and its central directory record.
-        /// </summary>
-        private class Entry
-        {
-            public string Name;
-            public byte[] Central;
-        }
-
         private static readonly uint[] sCrcTable = iMakeCrcTable();
 
         /// <summary>
-        /// The entries of the file, and where their data ends; none for an empty file.
+        /// The central directory records of the entries written, and where their data ends.
         /// </summary>
-        private List<Entry> iDirectory;
+        private List<byte[]> iDirectory;
         private long iDataEnd;
-
-        private void iReadDirectory(FileStream zip)
-        {
-            iDirectory = new List<Entry>();
-            iDataEnd = 0;
-            if (zip.Length == 0)
-            {
-                return;
-            }
-            BinaryReader reader = new BinaryReader(zip);
-            zip.Position = zip.Length - 22;
-            while (reader.ReadUInt32() != 0x06054b50)
-            {
-                zip.Position -= 5;
-            }
-            zip.Position += 6;
-            int nCount = reader.ReadUInt16();
-            reader.ReadUInt32();
-            iDataEnd = reader.ReadUInt32();
-            zip.Position = iDataEnd;
-            for (int i = 0; i < nCount; i++)
-            {
-                byte[] fixedPart = reader.ReadBytes(46);
-                int nName = BitConverter.ToUInt16(fixedPart, 28);
-                byte[] rest = reader.ReadBytes(nName + BitConverter.ToUInt16(fixedPart, 30) + BitConverter.ToUInt16(fixedPart, 32));
-                byte[] central = new byte[46 + rest.Length];
-                fixedPart.CopyTo(central, 0);
-                rest.CopyTo(central, 46);
-                iDirectory.Add(new Entry { Name = Encoding.UTF8.GetString(rest, 0, nName), Central = central });
-            }
-        }
 
         /// <summary>
         /// The local header, or with bCentral the central directory record, of a deflated entry
@@ -271,11 +221,12 @@ namespace Xceed.FileSystem
         }
 
         /// <summary>
-        /// Copies the file into the folder under its own name.
+        /// Copies the file into the folder under its own name. The program copies each file once
+        /// into a new archive, so there is never an entry to replace.
         /// </summary>
         public void CopyTo(AbstractFolder destinationFolder, bool bReplaceExistingFiles)
         {
-            destinationFolder.iArchive.AddFile(iFullName, destinationFolder.iFullName + Path.GetFileName(iFullName), bReplaceExistingFiles);
+            destinationFolder.iArchive.AddFile(iFullName, destinationFolder.iFullName + Path.GetFileName(iFullName));
         }
     }
 }
