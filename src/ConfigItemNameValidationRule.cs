@@ -10,18 +10,10 @@ namespace ToolboxConfiguration
     /// Checks the rule name typed into a row of a part's config table; the name is the rule's
     /// column in the configurations table.
     /// </summary>
-    public class ConfigItemNameValidationRule : ValidationRule
+    public class ConfigItemNameValidationRule : ConfigItemValidationRule
     {
-        private DataTable _config_table;
-
-        /// <summary>
-        /// The rule runs once the name is in the edited row, so that row can be told from the
-        /// other rows of the table.
-        /// </summary>
-        public ConfigItemNameValidationRule(DataTable configTable)
+        public ConfigItemNameValidationRule(DataTable configTable) : base(configTable)
         {
-            _config_table = configTable;
-            ValidationStep = ValidationStep.UpdatedValue;
         }
 
         /// <summary>
@@ -32,15 +24,9 @@ namespace ToolboxConfiguration
         {
             DataRowView rowView = ((BindingExpression)value).DataItem as DataRowView;
             string sName = Convert.ToString(rowView["Grid_Item_Name"]).Trim();
-            if (sName.Length > 0)
+            if (sName.Length > 0 && IsUsedByOtherRow(rowView.Row, "Grid_Item_Name", sName))
             {
-                foreach (DataRow row in _config_table.Rows)
-                {
-                    if (row != rowView.Row && row.RowState != DataRowState.Deleted && string.Compare(Convert.ToString(row["Grid_Item_Name"]).Trim(), sName, true) == 0)
-                    {
-                        return new ValidationResult(false, "Name " + sName + " is already used");
-                    }
-                }
+                return new ValidationResult(false, "Name " + sName + " is already used");
             }
             return ValidationResult.ValidResult;
         }

@@ -9,18 +9,10 @@ namespace ToolboxConfiguration
     /// <summary>
     /// Checks the rule number typed into a row of a part's config table.
     /// </summary>
-    public class ConfigItemNumberValidationRule : ValidationRule
+    public class ConfigItemNumberValidationRule : ConfigItemValidationRule
     {
-        private DataTable _config_table;
-
-        /// <summary>
-        /// The rule runs once the number is in the edited row, so that row can be told from the
-        /// other rows of the table.
-        /// </summary>
-        public ConfigItemNumberValidationRule(DataTable configTable)
+        public ConfigItemNumberValidationRule(DataTable configTable) : base(configTable)
         {
-            _config_table = configTable;
-            ValidationStep = ValidationStep.UpdatedValue;
         }
 
         /// <summary>
@@ -34,12 +26,9 @@ namespace ToolboxConfiguration
             {
                 return new ValidationResult(false, "Invalid value");
             }
-            foreach (DataRow row in _config_table.Rows)
+            if (IsUsedByOtherRow(rowView.Row, "Grid_Item_Number", nNumber.ToString()))
             {
-                if (row != rowView.Row && row.RowState != DataRowState.Deleted && Convert.ToString(row["Grid_Item_Number"]) == nNumber.ToString())
-                {
-                    return new ValidationResult(false, "RuleId " + nNumber + " is already used");
-                }
+                return new ValidationResult(false, "RuleId " + nNumber + " is already used");
             }
             return ValidationResult.ValidResult;
         }
