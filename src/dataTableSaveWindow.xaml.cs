@@ -22,12 +22,6 @@ namespace ToolboxConfiguration
             this.Close();
         }
 
-        private void OnCancel(object sender, RoutedEventArgs e)
-        {
-            this.DialogResult = false;
-            this.Close();
-        }
-
         tbConfigureApp App
         {
             get { return Application.Current as tbConfigureApp; }

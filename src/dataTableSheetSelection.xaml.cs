@@ -39,12 +39,6 @@ namespace ToolboxConfiguration
             this.Close();
         }
 
-        private void OnSheetCancel(object sender, RoutedEventArgs e)
-        {
-            this.DialogResult = false;
-            this.Close();
-        }
-
         tbConfigureApp App
         {
             get { return Application.Current as tbConfigureApp; }
