@@ -1,8 +1,8 @@
-// REPLACEMENT for the zip library the program licenses: only the members the program calls. A file
-// copied into a folder of a ZipArchive is deflated (System.IO.Compression) and appended at once to
-// the real .zip file under the folder's path, which is complete after every copy (plain zip
-// records: up to 4 GB and 65535 entries). DiskFile acts on a real file. The licence key is kept as
-// the program sets it.
+// REPLACEMENT for the zip library the program licenses: only the members the program calls. The
+// .zip file under a ZipArchive's path is made anew at the first copy; each file copied into a folder
+// of the archive is deflated (DeflateStream) and appended at once, and the file is complete after
+// every copy (plain zip records: up to 4 GB and 65535 entries). DiskFile acts on a real file. The
+// licence key is kept as the program sets it.
 using System;
 using System.IO;
 using System.IO.Compression;
