@@ -9,12 +9,12 @@ using ToolboxConfiguration;
 namespace sldtoolboxdata
 {
     /// <summary>
-    /// The library's link to the vault that may hold the toolbox folders. Construction finds the
-    /// vault whose local folder holds the toolbox path, logs in and records its root folder;
-    /// IsValid tells whether that all worked. Every file and folder call needs a valid link and
+    /// The library's link to the vault that may hold the toolbox folders. The derived class's
+    /// construction finds the vault whose local folder holds the toolbox path, logs in and records
+    /// its root folder through the init steps here; IsValid tells whether that all worked. Every file and folder call needs a valid link and
     /// answers with false and a ...NoVault code without one, as for a path outside any vault.
     /// </summary>
-    public class PDMWEToolBoxUtils
+    public abstract class PDMWEToolBoxUtils
     {
         private IEdmVault7 m_pVault;
         private string m_sFilePath;
@@ -71,42 +71,9 @@ namespace sldtoolboxdata
         }
 
         /// <summary>
-        /// Links to the vault that holds the folder of the database file; an empty name leaves
-        /// the object without a link.
+        /// Links to the vault that holds the folder of the database file.
         /// </summary>
-        public virtual void iCommonConstruction(string sDatabaseName)
-        {
-            iCommonInit();
-            try
-            {
-                m_pVault = new EdmVault5Class();
-            }
-            catch (Exception)
-            {
-                m_pVault = null;
-                return;
-            }
-            try
-            {
-                m_sFilePath = String.IsNullOrEmpty(sDatabaseName) ? string.Empty : StringUtil.RemoveSequentialSlashes(Path.GetDirectoryName(sDatabaseName));
-                if (iInitToolboxVaultName(m_sFilePath) <= 0)
-                {
-                    iClearAll();
-                    return;
-                }
-                iLoginToToolboxVault();
-                iInitRootFolderPath();
-                SetupFolderAndFileRights(sDatabaseName);
-                if (!IsValid())
-                {
-                    iClearAll();
-                }
-            }
-            catch (Exception)
-            {
-                iClearAll();
-            }
-        }
+        public abstract void iCommonConstruction(string sDatabaseName);
 
         /// <summary>
         /// Drops the link, so the object supports nothing; EnumInValidError is kept.
@@ -264,54 +231,14 @@ namespace sldtoolboxdata
 
         public bool GetLatestFolder(string sFolderName, long parentWnd, long nGetOptions, ref ErrorEnums enumError)
         {
-            if (!IsValid())
-            {
-                enumError = ErrorEnums.Enum_Failed_GetLatestFolderNoVault;
-                return false;
-            }
-            IEdmFolder5 folder = GetVaultFolder(sFolderName);
-            if (folder == null)
-            {
-                enumError = ErrorEnums.Enum_Failed_GetLatestFolderNoFind;
-                return false;
-            }
-            try
-            {
-                folder.GetLatest(null);
-            }
-            catch (Exception)
-            {
-                enumError = ErrorEnums.Enum_Failed_GetLatestFolder;
-                return false;
-            }
-            enumError = ErrorEnums.Enum_None;
-            return true;
+            return iFolderCall(sFolderName, ErrorEnums.Enum_Failed_GetLatestFolderNoVault, ErrorEnums.Enum_Failed_GetLatestFolderNoFind, ErrorEnums.Enum_Failed_GetLatestFolder, ref enumError,
+                               f => f.GetLatest(null));
         }
 
         public bool GetLatestFile(string sFileName, long parentWnd, long nGetOptions, ref ErrorEnums enumError)
         {
-            if (!IsValid())
-            {
-                enumError = ErrorEnums.Enum_Failed_GetLatestFileNoVault;
-                return false;
-            }
-            IEdmFolder5 folder = GetVaultFolder(Path.GetDirectoryName(sFileName));
-            if (folder == null)
-            {
-                enumError = ErrorEnums.Enum_Failed_GetLatestFileNoFind;
-                return false;
-            }
-            try
-            {
-                folder.GetLatest(Path.GetFileName(sFileName));
-            }
-            catch (Exception)
-            {
-                enumError = ErrorEnums.Enum_Failed_GetLatestFile;
-                return false;
-            }
-            enumError = ErrorEnums.Enum_None;
-            return true;
+            return iFolderCall(Path.GetDirectoryName(sFileName), ErrorEnums.Enum_Failed_GetLatestFileNoVault, ErrorEnums.Enum_Failed_GetLatestFileNoFind, ErrorEnums.Enum_Failed_GetLatestFile, ref enumError,
+                               f => f.GetLatest(Path.GetFileName(sFileName)));
         }
 
         /// <summary>
@@ -320,31 +247,15 @@ namespace sldtoolboxdata
         /// </summary>
         public bool CheckInFile(string sFileName, bool bSaveChanges, long parentWnd, bool bCallback, BackgroundWorker workerThread, ref ErrorEnums enumError)
         {
-            if (!IsValid())
+            if (!iFolderCall(Path.GetDirectoryName(sFileName), ErrorEnums.Enum_Failed_CheckInNoVault, ErrorEnums.Enum_Failed_CheckInFileNoFind, ErrorEnums.Enum_Failed_CheckInFile, ref enumError,
+                             f => f.CheckIn(Path.GetFileName(sFileName), bSaveChanges)))
             {
-                enumError = ErrorEnums.Enum_Failed_CheckInNoVault;
-                return false;
-            }
-            IEdmFolder5 folder = GetVaultFolder(Path.GetDirectoryName(sFileName));
-            if (folder == null)
-            {
-                enumError = ErrorEnums.Enum_Failed_CheckInFileNoFind;
-                return false;
-            }
-            try
-            {
-                folder.CheckIn(Path.GetFileName(sFileName), bSaveChanges);
-            }
-            catch (Exception)
-            {
-                enumError = ErrorEnums.Enum_Failed_CheckInFile;
                 return false;
             }
             if (bCallback && workerThread != null && workerThread.WorkerReportsProgress)
             {
                 workerThread.ReportProgress(100);
             }
-            enumError = ErrorEnums.Enum_None;
             return true;
         }
 
@@ -373,30 +284,13 @@ namespace sldtoolboxdata
         /// </summary>
         public bool GetFileStatus(string sFileName, long parentWnd, ref bool bExists, ref bool bIsLocked, ref ErrorEnums enumError)
         {
-            bExists = false;
-            bIsLocked = false;
-            if (!IsValid())
-            {
-                enumError = ErrorEnums.Enum_Failed_FileStatusNoVault;
-                return false;
-            }
-            IEdmFolder5 folder = GetVaultFolder(Path.GetDirectoryName(sFileName));
-            if (folder == null)
-            {
-                enumError = ErrorEnums.Enum_Failed_FileStatusFileNoFind;
-                return false;
-            }
-            try
-            {
-                bExists = folder.GetFileStatus(Path.GetFileName(sFileName), out bIsLocked);
-            }
-            catch (Exception)
-            {
-                enumError = ErrorEnums.Enum_Failed_FileStatus;
-                return false;
-            }
-            enumError = ErrorEnums.Enum_None;
-            return true;
+            bool bFound = false;
+            bool bLocked = false;
+            bool bRetVal = iFolderCall(Path.GetDirectoryName(sFileName), ErrorEnums.Enum_Failed_FileStatusNoVault, ErrorEnums.Enum_Failed_FileStatusFileNoFind, ErrorEnums.Enum_Failed_FileStatus, ref enumError,
+                                       f => bFound = f.GetFileStatus(Path.GetFileName(sFileName), out bLocked));
+            bExists = bFound;
+            bIsLocked = bLocked;
+            return bRetVal;
         }
 
         /// <summary>
@@ -455,22 +349,9 @@ namespace sldtoolboxdata
         /// </summary>
         public bool AddFileListFromVault(ref SortedList pdmList, ref ErrorEnums enumError)
         {
-            if (!IsValid())
-            {
-                enumError = ErrorEnums.Enum_Failed_AddFileListNoVault;
-                return false;
-            }
-            try
-            {
-                iAddFolderFiles(m_pRootFolder, pdmList);
-            }
-            catch (Exception)
-            {
-                enumError = ErrorEnums.Enum_Failed_AddFileList;
-                return false;
-            }
-            enumError = ErrorEnums.Enum_None;
-            return true;
+            SortedList list = pdmList;
+            return iFolderCall(null, ErrorEnums.Enum_Failed_AddFileListNoVault, ErrorEnums.Enum_Failed_AddFileList, ErrorEnums.Enum_Failed_AddFileList, ref enumError,
+                               f => iAddFolderFiles(f, list));
         }
 
         /// <summary>
@@ -478,55 +359,25 @@ namespace sldtoolboxdata
         /// </summary>
         public bool AddFileListFromPath(ref SortedList pdmList, ref ErrorEnums enumError)
         {
-            if (!IsValid())
-            {
-                enumError = ErrorEnums.Enum_Failed_AddFileListNoVault;
-                return false;
-            }
-            try
-            {
-                foreach (string sFileName in Directory.GetFiles(m_sFilePath, "*", SearchOption.AllDirectories))
-                {
-                    IEdmFolder5 folder = GetVaultFolder(Path.GetDirectoryName(sFileName));
-                    if (folder != null)
-                    {
-                        pdmList[sFileName] = folder;
-                    }
-                }
-            }
-            catch (Exception)
-            {
-                enumError = ErrorEnums.Enum_Failed_AddFileList;
-                return false;
-            }
-            enumError = ErrorEnums.Enum_None;
-            return true;
+            SortedList list = pdmList;
+            return iFolderCall(null, ErrorEnums.Enum_Failed_AddFileListNoVault, ErrorEnums.Enum_Failed_AddFileList, ErrorEnums.Enum_Failed_AddFileList, ref enumError,
+                               f =>
+                               {
+                                   foreach (string sFileName in Directory.GetFiles(m_sFilePath, "*", SearchOption.AllDirectories))
+                                   {
+                                       IEdmFolder5 folder = GetVaultFolder(Path.GetDirectoryName(sFileName));
+                                       if (folder != null)
+                                       {
+                                           list[sFileName] = folder;
+                                       }
+                                   }
+                               });
         }
 
         public bool DeleteFile(string sFileName, ref ErrorEnums enumError)
         {
-            if (!IsValid())
-            {
-                enumError = ErrorEnums.Enum_Failed_FileStatusNoVault;
-                return false;
-            }
-            IEdmFolder5 folder = GetVaultFolder(Path.GetDirectoryName(sFileName));
-            if (folder == null)
-            {
-                enumError = ErrorEnums.Enum_Failed_FileStatusFileNoFind;
-                return false;
-            }
-            try
-            {
-                folder.DeleteFile(Path.GetFileName(sFileName));
-            }
-            catch (Exception)
-            {
-                enumError = ErrorEnums.Enum_Failed_FileStatus;
-                return false;
-            }
-            enumError = ErrorEnums.Enum_None;
-            return true;
+            return iFolderCall(Path.GetDirectoryName(sFileName), ErrorEnums.Enum_Failed_FileStatusNoVault, ErrorEnums.Enum_Failed_FileStatusFileNoFind, ErrorEnums.Enum_Failed_FileStatus, ref enumError,
+                               f => f.DeleteFile(Path.GetFileName(sFileName)));
         }
 
         /// <summary>
@@ -561,6 +412,37 @@ namespace sldtoolboxdata
         }
 
         #endregion
+
+        /// <summary>
+        /// Runs action on the vault folder kept at sFolder (null: the vault's root folder). False
+        /// with eNoVault without a link, eNoFind when the vault has no such folder and eFailed
+        /// when the action throws.
+        /// </summary>
+        private bool iFolderCall(string sFolder, ErrorEnums eNoVault, ErrorEnums eNoFind, ErrorEnums eFailed, ref ErrorEnums enumError, Action<IEdmFolder5> action)
+        {
+            if (!IsValid())
+            {
+                enumError = eNoVault;
+                return false;
+            }
+            IEdmFolder5 folder = sFolder != null ? GetVaultFolder(sFolder) : m_pRootFolder;
+            if (folder == null)
+            {
+                enumError = eNoFind;
+                return false;
+            }
+            try
+            {
+                action(folder);
+            }
+            catch (Exception)
+            {
+                enumError = eFailed;
+                return false;
+            }
+            enumError = ErrorEnums.Enum_None;
+            return true;
+        }
 
         private bool iCopyOrMoveFile(string sFromFilename, string sToFilename, bool bMove)
         {
