@@ -59,6 +59,20 @@ namespace ToolboxConfiguration
             return true;
         }
 
+        /// <summary>
+        /// Opens every row of sTable for change, creating the table with the columns sColumns
+        /// when it is missing.
+        /// </summary>
+        protected void OpenTable(string sTable, string sColumns)
+        {
+            string sError = "";
+            if (!_db.TableExists(sTable))
+            {
+                _db.ExecuteSQL("create table [" + sTable + "] (" + sColumns + ")", ref sError);
+            }
+            Open("Select * from [" + sTable + "]", false);
+        }
+
         public bool IsEOF()
         {
             return _position >= _table.Rows.Count;
@@ -66,10 +80,7 @@ namespace ToolboxConfiguration
 
         public void MoveNext()
         {
-            if (!IsEOF())
-            {
-                _position++;
-            }
+            _position++;
         }
 
         /// <summary>

@@ -1,21 +1,16 @@
 namespace ToolboxConfiguration
 {
-    #region ToolboxSettingRS
+    #region SettingsRowRS
     /// <summary>
-    /// The one row of SW_ToolboxSettings, the database-wide general settings. The table is
-    /// created when missing; its presence is what makes the settings database-wide. The row is
-    /// ready for change at once, and Save writes it.
+    /// The one row of a database-wide settings table. The table is created when missing; its
+    /// presence is what makes the settings database-wide. The row is ready for change at once,
+    /// and Save writes it.
     /// </summary>
-    public class ToolboxSettingRS : DbRecordset
+    public abstract class SettingsRowRS : DbRecordset
     {
-        public ToolboxSettingRS(DbDatabase db) : base(db)
+        protected SettingsRowRS(DbDatabase db, string sTable, string sColumns) : base(db)
         {
-            string sError = "";
-            if (!db.TableExists("SW_ToolboxSettings"))
-            {
-                db.ExecuteSQL("create table [SW_ToolboxSettings] ([AllowDuplicatePN] boolean, [ShowAsCompNameInFeatMgr] text, [ShowAsDescInBOM] text, [ShowAsPartNumInBOM] text, [WritingReadOnlyDocStatus] boolean, [CopyPartFolder] text, [CreatePartMode] integer)", ref sError);
-            }
-            Open("Select * from [SW_ToolboxSettings]", false);
+            OpenTable(sTable, sColumns);
             if (IsEOF())
             {
                 AddNew();
@@ -29,6 +24,19 @@ namespace ToolboxConfiguration
         public bool Save(ref string sErrorMessage)
         {
             return Update(ref sErrorMessage);
+        }
+    }
+    #endregion
+
+    #region ToolboxSettingRS
+    /// <summary>
+    /// The one row of SW_ToolboxSettings, the database-wide general settings.
+    /// </summary>
+    public class ToolboxSettingRS : SettingsRowRS
+    {
+        public ToolboxSettingRS(DbDatabase db)
+            : base(db, "SW_ToolboxSettings", "[AllowDuplicatePN] boolean, [ShowAsCompNameInFeatMgr] text, [ShowAsDescInBOM] text, [ShowAsPartNumInBOM] text, [WritingReadOnlyDocStatus] boolean, [CopyPartFolder] text, [CreatePartMode] integer")
+        {
         }
 
         public bool m_lAllowDuplicatePN
@@ -77,32 +85,13 @@ namespace ToolboxConfiguration
 
     #region SFSettingsRS
     /// <summary>
-    /// The one row of SW_SFSettings, the database-wide smart-fastener settings; created, read and
-    /// saved like ToolboxSettingRS.
+    /// The one row of SW_SFSettings, the database-wide smart-fastener settings.
     /// </summary>
-    public class SFSettingsRS : DbRecordset
+    public class SFSettingsRS : SettingsRowRS
     {
-        public SFSettingsRS(DbDatabase db) : base(db)
+        public SFSettingsRS(DbDatabase db)
+            : base(db, "SW_SFSettings", "[ShowWasherSizes] integer, [StackChange] integer, [LengthChange] integer, [WasherTolerance] text, [BeyondNutLength] text, [IntoTappedHoleLength] text")
         {
-            string sError = "";
-            if (!db.TableExists("SW_SFSettings"))
-            {
-                db.ExecuteSQL("create table [SW_SFSettings] ([ShowWasherSizes] integer, [StackChange] integer, [LengthChange] integer, [WasherTolerance] text, [BeyondNutLength] text, [IntoTappedHoleLength] text)", ref sError);
-            }
-            Open("Select * from [SW_SFSettings]", false);
-            if (IsEOF())
-            {
-                AddNew();
-            }
-            else
-            {
-                Edit();
-            }
-        }
-
-        public bool Save(ref string sErrorMessage)
-        {
-            return Update(ref sErrorMessage);
         }
 
         public int ShowWasherSizes
@@ -153,12 +142,7 @@ namespace ToolboxConfiguration
     {
         public SFGenericsRS(DbDatabase db) : base(db)
         {
-            string sError = "";
-            if (!db.TableExists("SW_SFGenerics"))
-            {
-                db.ExecuteSQL("create table [SW_SFGenerics] ([Standard] text, [GenericSettings] text)", ref sError);
-            }
-            Open("Select * from [SW_SFGenerics]", false);
+            OpenTable("SW_SFGenerics", "[Standard] text, [GenericSettings] text");
         }
 
         public void ClearAll()
