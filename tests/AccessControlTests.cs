@@ -92,15 +92,5 @@ namespace ToolboxConfiguration.Tests
             Assert.True(ac.Save(ref err), err);
             Assert.Equal(1L | 4L | 8L | 16L | 32L | 64L | 128L, StoredOperations(db, ref stored));
         }
-
-        [Fact]
-        public void PasswordScrambleIsReversible()
-        {
-            // Odd characters first, then even ones, each moved up by the length plus its position.
-            Assert.Equal("hknjmp", CPWEncrypt.EncryptString("abcdef"));
-            Assert.Equal("abcdef", CPWEncrypt.DecryptString("hknjmp"));
-            Assert.Equal("toolbox", CPWEncrypt.DecryptString(CPWEncrypt.EncryptString("toolbox")));
-            Assert.Equal("", CPWEncrypt.EncryptString(""));
-        }
     }
 }

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using sldtoolboxdata;
 using Xunit;
 
 namespace ToolboxConfiguration.Tests
@@ -23,26 +21,6 @@ namespace ToolboxConfiguration.Tests
             Assert.Equal(new[] { "Length" }, table.FieldDefs.Select(d => d.HeaderName));
             table.AddEmptyValue = true;
             Assert.Equal(new[] { "Length", "" }, table.FieldDefs.Select(d => d.HeaderName));
-        }
-
-        [Fact]
-        public void NewUserPartKeepsConfigAsFirstTable()
-        {
-            TestLibrary t = new TestLibrary();
-            ToolboxLibrary library = t.Open();
-            ToolboxDirectory bolts = TestLibrary.Hex(library).Parent;
-            string file = Path.Combine(t.Folder, "pin.sldprt");
-            File.WriteAllText(file, "pin");
-            ErrorEnums error = ErrorEnums.NoError;
-            ToolboxFile pin = ToolboxFile.CreateUserFile(file, ref error, bolts);
-            pin.Parent = bolts;
-            bolts.Children.Add(pin);
-            Assert.Equal("config", pin.ItemDataSet.Tables[0].TableName);
-            Assert.True(library.Save(null) == ErrorEnums.eOK, library.ErrorMessages);
-
-            ToolboxFile saved = (ToolboxFile)t.Open().LoadByPartNumberID(pin.PartNumberID);
-            Assert.Equal(new[] { "config", "properties", "Userlib_data", "partnumbers" },
-                saved.ItemDataSet.Tables.Cast<System.Data.DataTable>().Select(x => x.TableName));
         }
     }
 }

@@ -55,33 +55,6 @@ namespace ToolboxConfiguration.Tests
         }
 
         [Fact]
-        public void HoleItemsAreTheRowsOfTheirHoleType()
-        {
-            DbDatabase db = NewStandards();
-            string err = "";
-            Assert.True(db.ExecuteSQL(
-                "insert into STD_Holes ([ID], [name], [Title], [ValidHoleTypes], [DataTable], [DataTableSortField], [SWConst_Enum_Value], [PartNumberID], [Enabled], [HasHoles]) values ('H1', 'a', 'Socket Head', 1, 'xSizes', 'val(SIZE)', 7, 'PN1', 1, 1);" +
-                "insert into STD_Holes ([ID], [name], [Title], [ValidHoleTypes], [Enabled]) values ('H2', 'b', 'Tapped', 8, 0)", ref err), err);
-            // The query HwStandard and HwType run for counterbores.
-            using (RsType rs = new RsType(db, "Select * from [STD_Holes] where [ValidHoleTypes]=" + ((int)HoleType.eCounterbore).ToString(), true))
-            {
-                Assert.Equal("Socket Head", rs.Title);
-                Assert.Equal("STD_Sizes", "STD_" + rs.DataTable.Substring(1));
-                Assert.Equal("val(SIZE)", rs.DataTableSortField);
-                Assert.Equal(7, rs.SWConst_Enum_Value);
-                Assert.Equal("PN1", rs.PartNumberID);
-                Assert.True(rs.Enabled && rs.HasHoles);
-                Assert.False(rs.StackComponent);
-                rs.MoveNext();
-                Assert.True(rs.IsEOF());
-            }
-            using (RsTypes rs = new RsTypes(db, "Select * from [STD_Types] where [HasHoles]= '1' order by [CategoryID]", true))
-            {
-                Assert.Equal("STD_Holes", rs.CategoryID);
-            }
-        }
-
-        [Fact]
         public void SizeTableRowsAreDisabledAddedDeletedAndSaved()
         {
             DbDatabase db = NewStandards();

@@ -40,28 +40,6 @@ namespace ToolboxConfiguration.Tests
         }
 
         [Fact]
-        public void ApplyingOrRemovingACustomPropertySolvesThePartAgain()
-        {
-            ToolboxLibrary library = new TestLibrary().Open();
-            CustomPropertyDefinition finish = new CustomPropertyDefinition();
-            finish.Name = "Finish";
-            library.ToolboxDirectory.Root.AddUnappliedCustomProperty(null, finish);
-            ToolboxFile hex = TestLibrary.Hex(library);
-            int nAsked = 0;
-            hex.OnToolboxFileDataChanged += b => nAsked += b ? 1 : 0;
-
-            hex.CustomProperties.Single().TriStateApplied = true;
-            Assert.Equal(1, nAsked);
-            hex.Solver.SolveAllConfigs(null, null);
-            Assert.True(hex.Solver.SolveTable.Columns.Contains("Finish"));
-
-            library.ToolboxDirectory.Root.DeleteCustomProperty(finish);
-            Assert.Equal(2, nAsked);
-            hex.Solver.SolveAllConfigs(null, null);
-            Assert.False(hex.Solver.SolveTable.Columns.Contains("Finish"));
-        }
-
-        [Fact]
         public void ReadsNumbersWithPointOrComma()
         {
             Assert.Equal(2.5, NumberUtil.ConverToDouble("2,5"));

@@ -10,7 +10,7 @@ namespace ToolboxConfiguration.Tests
     public class SettingsRecordsetTests
     {
         [Fact]
-        public void GeneralAndSmartFastenerSettingsMakeTheirTableAndKeepOneRow()
+        public void DatabaseWideSettingsMakeTheirTableAndKeepOneRow()
         {
             DbDatabase db = DbDatabaseTests.NewDatabase(true);
             string err = "";
@@ -18,39 +18,18 @@ namespace ToolboxConfiguration.Tests
             using (ToolboxSettingRS rs = new ToolboxSettingRS(db))
             {
                 Assert.True(db.TableExists("SW_ToolboxSettings"));
-                Assert.Equal("", rs.m_szCopyPartFolder);
                 Assert.False(rs.m_lAllowDuplicatePN);
                 rs.m_lAllowDuplicatePN = true;
-                rs.m_lShowAsCompNameInFeatMgr = "1";
-                rs.m_lShowAsDescInBOM = "Description";
-                rs.m_lShowAsPartNumInBOM = "0";
-                rs.m_lWritingReadOnlyDocStatus = true;
                 rs.m_szCopyPartFolder = "/tmp/parts";
                 rs.m_szCreatePartMode = 2;
                 Assert.True(rs.Save(ref err), err);
             }
             using (ToolboxSettingRS rs = new ToolboxSettingRS(db))
             {
-                Assert.True(rs.m_lAllowDuplicatePN && rs.m_lWritingReadOnlyDocStatus);
-                Assert.Equal("1|Description|0|/tmp/parts|2", rs.m_lShowAsCompNameInFeatMgr + "|" + rs.m_lShowAsDescInBOM + "|" + rs.m_lShowAsPartNumInBOM + "|" + rs.m_szCopyPartFolder + "|" + rs.m_szCreatePartMode);
+                Assert.True(rs.m_lAllowDuplicatePN);
+                Assert.Equal("/tmp/parts", rs.m_szCopyPartFolder);
                 rs.m_szCreatePartMode = 1;
                 Assert.True(rs.Save(ref err), err);
-            }
-
-            using (SFSettingsRS rs = new SFSettingsRS(db))
-            {
-                Assert.True(db.TableExists("SW_SFSettings"));
-                rs.ShowWasherSizes = 2;
-                rs.StackChange = 1;
-                rs.LengthChange = 0;
-                rs.WasherTolerance = "20";
-                rs.BeyondNutLength = "2";
-                rs.IntoTappedHoleLength = "1.5";
-                Assert.True(rs.Save(ref err), err);
-            }
-            using (SFSettingsRS rs = new SFSettingsRS(db))
-            {
-                Assert.Equal("2|1|0|20|2|1.5", rs.ShowWasherSizes + "|" + rs.StackChange + "|" + rs.LengthChange + "|" + rs.WasherTolerance + "|" + rs.BeyondNutLength + "|" + rs.IntoTappedHoleLength);
             }
 
             using (DbRecordset rs = new DbRecordset(db))

@@ -83,21 +83,14 @@ namespace ToolboxConfiguration.Tests
         {
             DataSet ds = new DataSet();
             ds.Tables.Add(Properties("Hex Bolt", "True", "HEX_BOLT"));
-            DataTable config = ds.Tables.Add("config");
-            config.Columns.Add("Grid_Item_Number", typeof(int));
-            foreach (string c in new[] { "Grid_Item_Name", "Grid_Item_Type" })
-                config.Columns.Add(c, typeof(string));
-            config.Columns.Add("Controller", typeof(bool));
-            config.Columns.Add("NoUnitConversion", typeof(bool));
-            foreach (string c in new[] { "AltDataSource", "ValueList", "Dimension", "RelationField", "OnFeatures", "OffFeatures", "OrderBy", "ParameterID" })
-                config.Columns.Add(c, typeof(string));
+            DataTable config = ToolboxFile.NewConfigTable();
+            ds.Tables.Add(config);
             config.Rows.Add(1, "Size", "STRING_COMBO", true, false, "Sizes", "[Size]", "D1@Sketch1", "", "", "", "", "1");
             config.Rows.Add(2, "Length", "STRING_COMBO", false, false, "Lengths", "[Length]", "D2@Boss", "[Size]", "", "", "", "2");
             config.Rows.Add(998, "Comment", "Hidden", false, false, "", "", "", "", "", "", "", "");
             config.Rows.Add(999, "Configuration Name", "Edit", false, false, "", "[Size]x[Length]", "", "", "", "", "", "999");
-            DataTable pn = ds.Tables.Add("partnumbers");
-            foreach (string c in new[] { "ConfigKey", "ConfigName", "PartNumber", "Description", "Comment", "Designation" })
-                pn.Columns.Add(c, typeof(string));
+            DataTable pn = PartNumbers.NewTable();
+            ds.Tables.Add(pn);
             pn.Rows.Add("M6>20", "M6x20", "HB-620", "Hex bolt M6x20", "", "");
             DataTable sizes = ds.Tables.Add("Sizes");
             sizes.Columns.Add("Enabled", typeof(bool));

@@ -45,22 +45,6 @@ namespace ToolboxConfiguration.Tests
         }
 
         [Fact]
-        public void SavesAChangedPart()
-        {
-            TestLibrary t = new TestLibrary();
-            ToolboxLibrary library = t.Open();
-            Assert.Equal(0, library.DirtyFileCount);
-            TestLibrary.Hex(library).Title = "Hexagon Bolt";
-            Assert.Equal(1, library.DirtyFileCount);
-            Assert.True(library.Save(null) == ErrorEnums.eOK, library.ErrorMessages);
-            Assert.Equal(0, library.DirtyFileCount);
-
-            ToolboxFile hex = TestLibrary.Hex(t.Open());
-            Assert.Equal("Hexagon Bolt", hex.Title);
-            Assert.Equal(3, hex.ItemDataSet.Tables["Sizes"].Rows.Count);
-        }
-
-        [Fact]
         public void EditsTheTreeAndSavesIt()
         {
             TestLibrary t = new TestLibrary();
@@ -72,7 +56,9 @@ namespace ToolboxConfiguration.Tests
             ToolboxFile hex = TestLibrary.Hex(library);
             ToolboxFile cap = (ToolboxFile)library.LoadByPartNumberID("CAP_SCREW");
 
+            Assert.Equal(0, library.DirtyFileCount);
             din.PasteItem(hex, "", true);
+            hex.Title = "Hexagon Bolt";
             cap.PasteItem(cap, "", false);
             Assert.True(din.HasAnyMoveItems() && root.HasChild(hex) && !din.HasChild(cap));
             ToolboxFile capCopy = (ToolboxFile)bolts.Children.Last();
@@ -95,6 +81,7 @@ namespace ToolboxConfiguration.Tests
             Assert.True(File.Exists(Path.Combine(t.Browser, "ansi", "bolts", "plain.sldprt")));
 
             Assert.True(library.Save(null) == ErrorEnums.eOK, library.ErrorMessages);
+            Assert.Equal(0, library.DirtyFileCount);
             Assert.True(File.Exists(Path.Combine(t.Browser, "din", "hex.sldprt")));
             Assert.True(File.Exists(Path.Combine(t.Browser, "ansi", "screws", "cap (2).sldprt")));
             Assert.False(File.Exists(Path.Combine(t.Browser, "ansi", "screws", "plain.sldprt")));
@@ -103,11 +90,14 @@ namespace ToolboxConfiguration.Tests
 
             ToolboxLibrary reloaded = t.Open();
             Assert.Equal(Path.Combine(t.Browser, "din", "hex.sldprt"), TestLibrary.Hex(reloaded).Filename);
+            Assert.Equal("Hexagon Bolt", TestLibrary.Hex(reloaded).Title);
             Assert.Equal("Cap Screw", ((ToolboxFile)reloaded.LoadByPartNumberID("CAP_SCREW_2")).Title);
             Assert.Equal(@"ansi\screws\cap.sldprt", reloaded.LoadByPartNumberID("CAP_SCREW") is ToolboxFile c ? c.RelativePath : null);
             ToolboxFile userPart = (ToolboxFile)reloaded.LoadByPartNumberID("user");
             Assert.True(userPart.IsUserPart);
             Assert.Equal("user", userPart.Title);
+            // The data editor takes the first table for config.
+            Assert.Equal("config", userPart.ItemDataSet.Tables[0].TableName);
         }
 
         [Fact]

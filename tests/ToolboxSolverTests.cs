@@ -102,7 +102,10 @@ namespace ToolboxConfiguration.Tests
             Assert.Equal(ErrorEnums.NO_ERROR, finish.IsValid());
             root.AddUnappliedCustomProperty(null, finish);
             ToolboxFile hex = TestLibrary.Hex(library);
+            bool bSolveAgain = false;
+            hex.OnToolboxFileDataChanged += b => bSolveAgain = b;
             hex.CustomProperties.Single().TriStateApplied = true;
+            Assert.True(bSolveAgain);
             Assert.Null(hex.Parent.CustomProperties.Single().TriStateApplied);
             Assert.True(library.Save(null) == ErrorEnums.eOK, library.ErrorMessages);
 
@@ -121,6 +124,12 @@ namespace ToolboxConfiguration.Tests
             hexAgain.UpdateCustomProperty(renamed, true);
             Assert.True(reloaded.Save(null) == ErrorEnums.eOK, reloaded.ErrorMessages);
             Assert.Equal("Coating", TestLibrary.Hex(t.Open()).CustomProperties.Single(c => c.TriStateApplied == true).Name);
+
+            hexAgain.Solver.SolveAllConfigs(null, null);
+            Assert.True(hexAgain.Solver.SolveTable.Columns.Contains("Coating"));
+            reloaded.ToolboxDirectory.Root.DeleteCustomProperty(renamed);
+            hexAgain.Solver.SolveAllConfigs(null, null);
+            Assert.False(hexAgain.Solver.SolveTable.Columns.Contains("Coating"));
         }
 
         [Fact]
