@@ -95,7 +95,7 @@ namespace ToolboxConfiguration
         /// <summary>
         /// The toolbox file or folder the item now configures.
         /// </summary>
-        public virtual void setToolBoxFile(ToolboxItemBase tbItem)
+        public void setToolBoxFile(ToolboxItemBase tbItem)
         {
             this.iToolboxItem = tbItem;
         }

@@ -68,5 +68,6 @@ create table [STD_data_thrd] ([key] integer primary key, [enabled] boolean, [thd
 create table [STD_ScrewClearances] ([key] integer primary key, [enabled] boolean, [SIZE] text);
 
 
--- Settings and permissions tables are created by their recordsets when first saved.
+-- The settings tables are created by their recordsets when first opened, the permissions table
+-- by AccessControl.Save.
 

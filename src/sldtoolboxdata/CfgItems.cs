@@ -14,13 +14,12 @@ namespace sldtoolboxdata
     public abstract class CfgItemStandardProperty : ConfigurableItemBase
     {
         internal const string MultipleExpressions = "Multiple expressions defined";
-        private ToolboxItemBase iItem;
         private StandardPropertyType iType;
         private bool iUpdateDirExpr = true;
 
         protected CfgItemStandardProperty(string sName, ToolboxItemBase item, StandardPropertyType eType) : base(sName)
         {
-            iItem = item;
+            iToolboxItem = item;
             iType = eType;
         }
 
@@ -28,7 +27,7 @@ namespace sldtoolboxdata
         {
             get
             {
-                List<ToolboxFile> files = iItem.FilesBelow();
+                List<ToolboxFile> files = iToolboxItem.FilesBelow();
                 int nOn = files.FindAll(f => f.GetExpression(iType).Length > 0).Count;
                 return nOn == 0 ? false : nOn == files.Count ? true : (bool?)null;
             }
@@ -47,7 +46,7 @@ namespace sldtoolboxdata
             if (iUpdateDirExpr)
             {
                 List<string> expressions = new List<string>();
-                foreach (ToolboxFile file in iItem.FilesBelow())
+                foreach (ToolboxFile file in iToolboxItem.FilesBelow())
                 {
                     string sExpression = file.GetExpression(iType);
                     if (sExpression.Length > 0 && !expressions.Contains(sExpression))
@@ -56,7 +55,7 @@ namespace sldtoolboxdata
                     }
                 }
                 CfgUserExpression = expressions.Count > 1 ? MultipleExpressions : expressions.Count == 1 ? expressions[0] : "";
-                CfgUserExprSample = expressions.Count == 1 ? iItem.Evaluate(expressions[0]) : "";
+                CfgUserExprSample = expressions.Count == 1 ? iToolboxItem.Evaluate(expressions[0]) : "";
             }
         }
 
@@ -285,7 +284,7 @@ namespace sldtoolboxdata
     }
 
     /// <summary>
-    /// A data table of a part shown in the parts page, over the first commit's CoreDataTableItem,
+    /// A data table of a part shown in the parts page, over CoreDataTableItem,
     /// which reads it from the part's table in the database. It starts from the part's data and
     /// each change made through it is copied back into the part's data, which the save writes.
     /// </summary>

@@ -11,7 +11,6 @@ namespace sldtoolboxdata
     /// </summary>
     public interface IToolboxFile
     {
-        string PartNumberID { get; }
     }
 
     /// <summary>
@@ -156,8 +155,8 @@ namespace sldtoolboxdata
         }
 
         /// <summary>
-        /// From TBOX_ComponentType: Washer, Pin, Bolt and CountersunkBolt have their own kind,
-        /// every other type is eSM_COMPONENT_OTHER.
+        /// From TBOX_ComponentType: Washer, Pin, Bolt, CountersunkBolt and Burr have their own
+        /// kind, every other type is eSM_COMPONENT_OTHER.
         /// </summary>
         public ToolboxComponentType ComponentType
         {
@@ -711,8 +710,7 @@ namespace sldtoolboxdata
         }
 
         /// <summary>
-        /// Reads the part's data from the library's database, which stands in here for the
-        /// document manager the name speaks of.
+        /// Reads the part's data from the library's database.
         /// </summary>
         public void setDocManagerFromRooot()
         {
