@@ -19,7 +19,6 @@ namespace ToolboxConfiguration
         private string _table_name;
         private int _position;
         private DataRow _new_row;
-        private bool _read_only;
         private RsEditMode _edit_mode = RsEditMode.eRead;
 
         public DbRecordset(DbDatabase db)
@@ -38,7 +37,6 @@ namespace ToolboxConfiguration
         /// </summary>
         public bool Open(string sql, bool bReadOnly)
         {
-            _read_only = bReadOnly;
             _position = 0;
             _new_row = null;
             _edit_mode = RsEditMode.eRead;
@@ -152,15 +150,10 @@ namespace ToolboxConfiguration
 
         /// <summary>
         /// Writes the pending AddNew, Edit or Delete and goes back to reading. False, with the
-        /// message set, when the recordset is read only, nothing is pending or the write fails.
+        /// message set, when the write fails.
         /// </summary>
         protected bool Update(ref string sErrorMessage)
         {
-            if (_read_only || _edit_mode == RsEditMode.eRead)
-            {
-                sErrorMessage = "Recordset on '" + _table_name + "' has no change to write.";
-                return false;
-            }
             Dictionary<string, object> parameters = new Dictionary<string, object>();
             string sql;
             if (_edit_mode == RsEditMode.eAddNew)
@@ -177,10 +170,6 @@ namespace ToolboxConfiguration
                     }
                 }
                 sql = "insert into [" + _table_name + "] (" + string.Join(", ", columns) + ") values (" + string.Join(", ", values) + ")";
-                if (columns.Count == 0)
-                {
-                    sql = "insert into [" + _table_name + "] default values";
-                }
             }
             else
             {
