@@ -46,10 +46,10 @@ namespace ToolboxConfiguration.Tests
             ToolboxLibrary library = new TestLibrary().Open();
             ToolboxFile hex = TestLibrary.Hex(library);
             ToolboxDirectory bolts = hex.Parent;
-            new CfgUpdater(bolts, "HB-[Size]-[Length]", true, StandardPropertyType.PartNumber).Apply();
+            new CfgUpdater(bolts, "[Standard]-[Size]-[Length]", true, StandardPropertyType.PartNumber).Apply();
             Assert.True(bolts.getStandardPropertyInstance(StandardPropertyType.PartNumber).CfgTriStateEnabled);
             hex.Solver.SolveAllConfigs(null, null);
-            Assert.Equal(new[] { "HB-M6-20", "HB-M6-30", "HB-M8-40" }, Column(hex, "Part Number"));
+            Assert.Equal(new[] { "ansi-M6-20", "ansi-M6-30", "ansi-M8-40" }, Column(hex, "Part Number"));
 
             new CfgUpdater(hex, null, false, StandardPropertyType.PartNumber).Apply();
             Assert.Null(bolts.getStandardPropertyInstance(StandardPropertyType.PartNumber).CfgTriStateEnabled);
@@ -60,6 +60,8 @@ namespace ToolboxConfiguration.Tests
             hex.GetExpressionStringValue("Bolt ");
             Assert.Equal("Bolt [Size]", hex.GetExpressionStringValue("size"));
             Assert.Equal("Bolt M6", hex.Evaluate(hex.GetExpressionStringValue(null)));
+            bolts.resetExpression();
+            Assert.Equal("[Part Name]", bolts.GetExpressionStringValue("PartName"));
         }
 
         [Fact]

@@ -291,11 +291,38 @@ namespace sldtoolboxdata
         }
 
         /// <summary>
-        /// The fields an expression can name: the solved configuration's columns.
+        /// The fields an expression can name: the solved configuration's columns, and the item's
+        /// standard, folder and name, which the parts page's Insert menu offers too.
         /// </summary>
         internal virtual List<string> ExpressionFields()
         {
-            return new List<string> { ToolboxSolver.ConfigNameColumn, ToolboxSolver.DesignationColumn };
+            return new List<string> { ToolboxSolver.ConfigNameColumn, ToolboxSolver.DesignationColumn, StandardField, FolderField, PartNameField };
+        }
+
+        internal const string StandardField = "Standard";
+        internal const string FolderField = "Folder";
+        internal const string PartNameField = "Part Name";
+
+        /// <summary>
+        /// The value of a field given by the item's place in the tree: its standard (the folder
+        /// below the parts folder it lies in), its folder or its own name; else null.
+        /// </summary>
+        internal string TreeValue(string sField)
+        {
+            if (sField == StandardField)
+            {
+                ToolboxItemBase standard = this;
+                while (standard.Parent != null && standard.Parent.Parent != null)
+                {
+                    standard = standard.Parent;
+                }
+                return standard.Parent != null ? standard.Title : null;
+            }
+            if (sField == FolderField)
+            {
+                return Parent != null ? Parent.Title : null;
+            }
+            return sField == PartNameField ? Title : null;
         }
 
         /// <summary>
@@ -334,7 +361,7 @@ namespace sldtoolboxdata
         /// </summary>
         public string Evaluate(string sExpression)
         {
-            return ToolboxSolver.Resolve(sExpression ?? "", f => SampleValue(f) ?? f);
+            return ToolboxSolver.Resolve(sExpression ?? "", f => SampleValue(f) ?? TreeValue(f) ?? f);
         }
 
         #endregion

@@ -550,7 +550,7 @@ namespace sldtoolboxdata
         private string iStandardValue(Config config, StandardPropertyType eType, string sStored)
         {
             string sExpression = iFile.GetExpression(eType);
-            return sExpression.Length > 0 ? Resolve(sExpression, config.Lookup) : sStored;
+            return sExpression.Length > 0 ? Resolve(sExpression, n => config.Lookup(n) ?? iFile.TreeValue(n)) : sStored;
         }
 
         /// <summary>
