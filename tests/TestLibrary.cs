@@ -3,6 +3,10 @@ using System.IO;
 using sldtoolboxdata;
 using Xunit;
 
+// Mono can fail to load the program's methods when several test classes first reach them at once
+// ("Method has zero rva"), so the tests run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ToolboxConfiguration.Tests
 {
     /// <summary>
