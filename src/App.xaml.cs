@@ -24,7 +24,6 @@ namespace ToolboxConfiguration
         private HwTopNode _top_node;
         private tbcAddinManager _addin_manager;
         private int _current_page;
-        private int _previous_page;
 
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -145,21 +144,20 @@ namespace ToolboxConfiguration
         }
 
         /// <summary>
-        /// Setting a page keeps the page it replaces, so a refused navigation can fall back to it.
+        /// The page the frame shows.
         /// </summary>
         public int CurrentPage
         {
             get { return _current_page; }
-            set
-            {
-                _previous_page = _current_page;
-                _current_page = value;
-            }
+            set { _current_page = value; }
         }
 
+        /// <summary>
+        /// The page a page change leaves: it stays current while the change is refused.
+        /// </summary>
         public int PreviousPage
         {
-            get { return _previous_page; }
+            get { return _current_page; }
         }
 
         // State the parts page keeps across its visits.

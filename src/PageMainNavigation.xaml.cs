@@ -20,7 +20,7 @@ namespace ToolboxConfiguration
 
     void Page1_Click(object sender, RoutedEventArgs e)
     {
-      // Only records the chosen step number, which matches the link's order on the page.
+      // Records the chosen page number; the link's NavigateUri shows the page.
       App.CurrentPage = 1;
     }
     void Page2_Click(object sender, RoutedEventArgs e)

@@ -647,6 +647,7 @@ namespace ToolboxConfiguration
                     if (App.Save() == false)
                     {
                         e.Cancel = true;
+                        return;
                     }
                     else
                     {
