@@ -123,7 +123,7 @@ public class DynamicGridView : ListView
         if (DataContext is CfgItemDataTable)
         {
             CfgItemDataTable cfgItemDataTable = DataContext as CfgItemDataTable;
-            if (cfgItemDataTable.ReadOnly || SelectedIndex == -1 || SelectedItems.Count != 1)
+            if (cfgItemDataTable.ReadOnly || !App.ToolboxAccessControl.UiAllowEditContent || SelectedIndex == -1 || SelectedItems.Count != 1)
             {
                 return;
             }

@@ -46,9 +46,13 @@ namespace ToolboxConfiguration
             }
         }
 
+        /// <summary>
+        /// The build solved the part again: the parts page shows the new table, which the save reads.
+        /// </summary>
         private void _worker_thread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             Close();
+            App.RefreshWindow();
             if (_error_msg.Length > 0)
             {
                 TbMessageBox.Show(_error_msg);

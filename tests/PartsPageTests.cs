@@ -40,6 +40,37 @@ namespace ToolboxConfiguration.Tests
         }
 
         [Fact]
+        public void AUserPartKeepsThePartNumbersOfEachConfiguration()
+        {
+            TestLibrary t = new TestLibrary();
+            ToolboxLibrary library = t.Open();
+            ToolboxDirectory din = library.GetDirectory(Path.Combine(t.Browser, "din"));
+            string outside = Path.Combine(t.Folder, "user.sldprt");
+            File.WriteAllText(outside, "user");
+            ErrorEnums error = ErrorEnums.NoError;
+            ToolboxFile user = ToolboxFile.CreateUserFile(outside, ref error, din);
+            user.Parent = din;
+            din.Children.Add(user);
+            user.ItemDataSet.Tables["Userlib_data"].Rows.Add(true, "Long");
+            user.Solver.SolveAllConfigs(null, null);
+            DataTable solved = user.Solver.SolveTable;
+            solved.Rows[0]["Part Number"] = "PN-DEFAULT";
+            solved.Rows[1]["Part Number"] = "PN-LONG";
+            user.PartNumbers.Dirty = true;
+            // Allowing custom names writes no name that stays, so the grid blanks no row.
+            int changes = 0;
+            solved.ColumnChanged += (s, e) => changes++;
+            user.AllowCustomConfigName = true;
+            user.Solver.SolveConfigurationNames(true);
+            Assert.Equal(0, changes);
+            Assert.True(library.Save(null) == ErrorEnums.eOK, library.ErrorMessages);
+
+            ToolboxFile reloaded = (ToolboxFile)t.Open().LoadByPartNumberID("user");
+            reloaded.Solver.SolveAllConfigs(null, null);
+            Assert.Equal(new object[] { "PN-DEFAULT", "PN-LONG" }, reloaded.Solver.SolveTable.Rows.Cast<DataRow>().Select(r => r["Part Number"]));
+        }
+
+        [Fact]
         public void ReadsNumbersWithPointOrComma()
         {
             Assert.Equal(2.5, NumberUtil.ConverToDouble("2,5"));

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using sldtoolboxdata;
@@ -98,6 +99,23 @@ namespace ToolboxConfiguration.Tests
             Assert.Equal("user", userPart.Title);
             // The data editor takes the first table for config.
             Assert.Equal("config", userPart.ItemDataSet.Tables[0].TableName);
+        }
+
+        [Fact]
+        public void SaveFailsWhenCancelledOrWhenAnItemCannotBeWritten()
+        {
+            TestLibrary t = new TestLibrary();
+            ToolboxLibrary library = t.Open();
+            Dir(library.ToolboxDirectory, "din").Title = "iso";
+            int steps = library.DirtyFileCount;
+            BackgroundWorker worker = new BackgroundWorker { WorkerSupportsCancellation = true };
+            worker.CancelAsync();
+            Assert.Equal(ErrorEnums.eSaveFailed, library.Save(worker));
+            Assert.Equal(steps, library.DirtyFileCount);
+
+            Directory.Delete(Path.Combine(t.Browser, "din"));
+            Assert.Equal(ErrorEnums.eSaveFailed, library.Save(null));
+            Assert.StartsWith("iso: ", library.ErrorMessages);
         }
 
         [Fact]

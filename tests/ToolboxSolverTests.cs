@@ -98,10 +98,12 @@ namespace ToolboxConfiguration.Tests
             finish.NewCfgPerValue = true;
             finish.AddEmptyValue = true;
             Assert.Equal(ErrorEnums.errNoCustomPropertyValuesPath, finish.IsValid());
+            // Each value filled in is followed by an empty one.
             finish.Values[0].Value = "Plain";
-            finish.AddEmptyValue = true;
             finish.Values[1].Value = "Zinc";
+            Assert.Equal("", finish.Values[2].Value);
             Assert.Equal(ErrorEnums.NO_ERROR, finish.IsValid());
+            finish.AddEmptyValue = false;
             root.AddUnappliedCustomProperty(null, finish);
             ToolboxFile hex = TestLibrary.Hex(library);
             bool bSolveAgain = false;
@@ -120,6 +122,18 @@ namespace ToolboxConfiguration.Tests
             ToolboxFile hexAgain = TestLibrary.Hex(reloaded);
             hexAgain.Solver.SolveAllConfigs(null, null);
             Assert.Equal(new[] { "Plain", "Zinc", "Plain", "Zinc", "Plain", "Zinc" }, Column(hexAgain, "Finish"));
+
+            // A value turned off solves the part again and is saved, also after a purge has
+            // cleared the root's flags.
+            bSolveAgain = false;
+            hexAgain.OnToolboxFileDataChanged += b => bSolveAgain = b;
+            applied.Definition.Values[1].Enabled = false;
+            Assert.True(bSolveAgain);
+            reloaded.ToolboxDirectory.Dirty = ToolboxDirtyFlags.None;
+            Assert.True(reloaded.Save(null) == ErrorEnums.eOK, reloaded.ErrorMessages);
+            Assert.Equal(new[] { true, false }, TestLibrary.Hex(t.Open()).CustomProperties.Single().Definition.Values.Select(v => v.Enabled));
+            hexAgain.Solver.SolveAllConfigs(null, null);
+            Assert.Equal(new[] { "Plain", "Plain", "Plain" }, Column(hexAgain, "Finish"));
 
             CustomPropertyDefinition renamed = applied.Definition.Clone();
             renamed.Name = "Coating";

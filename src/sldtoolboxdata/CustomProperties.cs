@@ -38,13 +38,21 @@ namespace sldtoolboxdata
         public string Value
         {
             get { return iValue; }
-            set { iValue = value ?? ""; Changed("Value"); }
+            set { iValue = value ?? ""; Changed("Value"); iDefinition.CheckAddEmptyValue(); }
         }
 
         public bool Enabled
         {
             get { return iEnabled; }
-            set { iEnabled = value; Changed("Enabled"); }
+            set
+            {
+                iEnabled = value;
+                Changed("Enabled");
+                if (iDefinition.iRoot != null)
+                {
+                    iDefinition.iRoot.DefinitionValueChanged(iDefinition);
+                }
+            }
         }
 
         public bool Deleted { get; internal set; }
@@ -102,7 +110,9 @@ namespace sldtoolboxdata
     {
         private string iName = "";
         private bool iIsMaterial;
+        private bool iAddEmptyValue;
         internal CustomPropertyDefinition iOriginal;
+        internal RootToolboxDirectory iRoot;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -153,9 +163,10 @@ namespace sldtoolboxdata
         {
             set
             {
+                iAddEmptyValue = value;
                 if (value)
                 {
-                    Values.Add(new CustomPropertyValue(this, "", true));
+                    CheckAddEmptyValue();
                 }
                 else
                 {
@@ -164,6 +175,17 @@ namespace sldtoolboxdata
                         Values.Remove(one);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// While AddEmptyValue is set, an empty value follows once none is left empty.
+        /// </summary>
+        internal void CheckAddEmptyValue()
+        {
+            if (iAddEmptyValue && !Values.Any(v => !v.Deleted && v.Value.Length == 0))
+            {
+                Values.Add(new CustomPropertyValue(this, "", true));
             }
         }
 

@@ -52,6 +52,7 @@ namespace sldtoolboxdata
         Enum_Failed_AddFileListNoVault,
         Enum_Failed_AddFileListNoBatch,
         Enum_Failed_AddFileList,
+        eSaveFailed,
     }
 
     /// <summary>

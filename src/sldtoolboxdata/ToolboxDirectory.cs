@@ -290,6 +290,7 @@ namespace sldtoolboxdata
                 if (iDefinitions == null)
                 {
                     iDefinitions = iLibrary.Store.LoadCustomProperties();
+                    iDefinitions.ForEach(d => d.iRoot = this);
                 }
                 return iDefinitions;
             }
@@ -301,7 +302,8 @@ namespace sldtoolboxdata
         public void AddUnappliedCustomProperty(object item, CustomPropertyDefinition definition)
         {
             Definitions.Add(definition);
-            Dirty = ToolboxDirtyFlags.Definition | ToolboxDirtyFlags.NeedsSave;
+            definition.iRoot = this;
+            DefinitionsChanged();
         }
 
         /// <summary>
@@ -326,7 +328,7 @@ namespace sldtoolboxdata
                 }
             }
             original.CopyFrom(definition);
-            Dirty = ToolboxDirtyFlags.Definition | ToolboxDirtyFlags.NeedsSave;
+            DefinitionsChanged();
         }
 
         /// <summary>
@@ -341,11 +343,36 @@ namespace sldtoolboxdata
             {
                 file.RenameApplied(original.Name, null);
             }
+            DefinitionsChanged();
+        }
+
+        /// <summary>
+        /// A value of definition was turned on or off: the parts it applies to are solved again.
+        /// </summary>
+        internal void DefinitionValueChanged(CustomPropertyDefinition definition)
+        {
+            DefinitionsChanged();
+            foreach (ToolboxFile file in Files())
+            {
+                file.RenameApplied(definition.Name, definition.Name);
+            }
+        }
+
+        /// <summary>
+        /// Set from a change of the definitions until they are saved, also where the root's Dirty
+        /// is cleared before (as a purge does).
+        /// </summary>
+        internal bool iDefinitionsChanged;
+
+        private void DefinitionsChanged()
+        {
+            iDefinitionsChanged = true;
             Dirty = ToolboxDirtyFlags.Definition | ToolboxDirtyFlags.NeedsSave;
         }
 
         internal void SaveDefinitions()
         {
+            iDefinitionsChanged = false;
             if (iDefinitions != null)
             {
                 iLibrary.Store.SaveCustomProperties(iDefinitions, iDeletedDefinitions, iRenamedDefinitions);

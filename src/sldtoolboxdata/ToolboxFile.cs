@@ -677,7 +677,8 @@ namespace sldtoolboxdata
         }
 
         /// <summary>
-        /// The custom property sOld is now called sNew; a null sNew removes it.
+        /// The custom property sOld is now called sNew (the same name when only its values
+        /// changed); a null sNew removes it. A part it applies to is solved again.
         /// </summary>
         internal void RenameApplied(string sOld, string sNew)
         {

@@ -183,7 +183,8 @@ namespace sldtoolboxdata
         /// database, then walks the tree making each folder and part file lie where the tree puts
         /// it (new ones created or copied, moved and renamed ones moved) and writing the data of
         /// the changed parts. One progress report per step counted by DirtyFileCount; a cancel
-        /// stops after the current step.
+        /// stops after the current step. eSaveFailed when a step failed or the save was
+        /// cancelled, with ErrorMessages telling which.
         /// </summary>
         public ErrorEnums Save(BackgroundWorker worker)
         {
@@ -196,6 +197,7 @@ namespace sldtoolboxdata
                 {
                     if (worker != null && worker.CancellationPending)
                     {
+                        iErrorMessages += "The save was cancelled." + Environment.NewLine;
                         break;
                     }
                     try
@@ -221,16 +223,18 @@ namespace sldtoolboxdata
                 }
                 transaction.Commit();
             }
-            return iErrorMessages.Length == 0 ? ErrorEnums.eOK : ErrorEnums.eSaveCouldNotWriteIndexFile;
+            return iErrorMessages.Length == 0 ? ErrorEnums.eOK : ErrorEnums.eSaveFailed;
         }
 
         /// <summary>
         /// True for an item changed, new, or no longer where it lay on disk (as below a moved
-        /// folder, whose parts' rows must follow).
+        /// folder, whose parts' rows must follow), and for the root while its custom property
+        /// definitions are unsaved.
         /// </summary>
         private static bool iNeedsSave(ToolboxItemBase item)
         {
-            return item.Dirty != ToolboxDirtyFlags.None || item.iSavedPath == null || string.Compare(item.iSavedPath, item.DiskPath, true) != 0;
+            return item.Dirty != ToolboxDirtyFlags.None || item.iSavedPath == null || string.Compare(item.iSavedPath, item.DiskPath, true) != 0
+                || (item is RootToolboxDirectory && ((RootToolboxDirectory)item).iDefinitionsChanged);
         }
 
         private void iDelete(ToolboxItemBase item)

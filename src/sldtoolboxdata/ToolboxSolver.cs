@@ -402,6 +402,10 @@ namespace sldtoolboxdata
             if (rule.Name.Length > 0)
             {
                 config.Values[rule.Name] = sValue;
+            }
+            // The controller's value tells the configurations apart, also where it has no name.
+            if (rule.Name.Length > 0 || rule.Controller)
+            {
                 config.Grid.Add(sValue);
             }
             if (row != null)
@@ -578,7 +582,13 @@ namespace sldtoolboxdata
                 PartNumber stored = iFile.PartNumbers.GetByKey(sKey);
                 string sName;
                 solved.TryGetValue(sKey, out sName);
-                row[sColumn] = bAllowCustom && stored != null && kept(stored).Length > 0 ? kept(stored) : sName;
+                sName = bAllowCustom && stored != null && kept(stored).Length > 0 ? kept(stored) : sName;
+                // Only a name that changes is written: each write makes the grid look up the
+                // configuration's part number again.
+                if (Convert.ToString(row[sColumn]) != (sName ?? ""))
+                {
+                    row[sColumn] = sName;
+                }
             }
         }
 
