@@ -1519,7 +1519,7 @@ namespace ToolboxConfiguration
 				if (tabItem != null)
 				{
 					int tabIndex = -1;
-					DataTableEdit itemName = tabItem.Header as DataTableEdit;
+					DataTableEdit itemName = tabItem.DataContext as DataTableEdit;
 					string str = itemName.DataTableHeaderText;
 					tabIndex = iDatabaseTables.IndexOf(itemName);
 					// Index 0 is never deleted because the config table must stay first.
@@ -1545,7 +1545,7 @@ namespace ToolboxConfiguration
 				if (tabItem != null)
 				{
 					int tabIndex = -1;
-					DataTableEdit itemName = tabItem.Header as DataTableEdit;
+					DataTableEdit itemName = tabItem.DataContext as DataTableEdit;
 					string str = itemName.DataTableHeaderText;
 					tabIndex = iDatabaseTables.IndexOf(itemName);
 					if (tabIndex >= 0)
@@ -1958,7 +1958,7 @@ namespace ToolboxConfiguration
 			{
 				TabItem tabItem = parent as TabItem;
 
-				DataTableEdit itemName = tabItem.Header as DataTableEdit;
+				DataTableEdit itemName = tabItem.DataContext as DataTableEdit;
 				int tabIndex = -1;
 				tabIndex = iDatabaseTables.IndexOf(itemName);
 				if (tabIndex > 0 && !(itemName.DataTableHeaderText.Equals("config")))

@@ -305,7 +305,7 @@ namespace ToolboxConfiguration
         {
             get
             {
-                return GenericSmartFastener.Filename;
+                return GenericSmartFastener?.Filename;
             }
         }
         public void SetSmartFastenerPartNumberID(string sStandardName, int swConstEnum, string sSmartFastenerPartNumberID)
@@ -1322,7 +1322,7 @@ namespace ToolboxConfiguration
              get
              {            
 
-                 // Built lazily under a wait cursor, with the current generic fastener
+                 // Built lazily under a wait cursor, with the current generic fastener (if any)
                  // preselected. Assigning any value, even non-null, only drops the cache so the
                  // next read rebuilds.
                  if (iToolboxDirectorySelection == null )
@@ -1331,7 +1331,7 @@ namespace ToolboxConfiguration
                      {                    
                          iToolboxDirectorySelection = new ToolboxDirectorySelection(App.ToolboxLibrary.ToolboxDirectory, null);
                          iToolboxDirectorySelection.OnSmartFastenerChanged += iToolboxDirectorySelection_OnSmartFastenerChanged;
-                         iToolboxDirectorySelection.SetSelectedItem(GenericSmartFastener.PartNumberID);
+                         iToolboxDirectorySelection.SetSelectedItem(GenericSmartFastener?.PartNumberID);
                      }
                 }
                  return iToolboxDirectorySelection;
@@ -1348,7 +1348,7 @@ namespace ToolboxConfiguration
                 // Rebuilds at once, whether or not a selection already exists.
                 iToolboxDirectorySelection = new ToolboxDirectorySelection(App.ToolboxLibrary.ToolboxDirectory, null);
                 iToolboxDirectorySelection.OnSmartFastenerChanged += iToolboxDirectorySelection_OnSmartFastenerChanged;
-                iToolboxDirectorySelection.SetSelectedItem(GenericSmartFastener.PartNumberID);
+                iToolboxDirectorySelection.SetSelectedItem(GenericSmartFastener?.PartNumberID);
             }
             
             

@@ -377,7 +377,9 @@ namespace ToolboxConfiguration
                                                         int columnIndex = tableDb.Columns.IndexOf(columnName);
                                                         if (tableDb.Columns[columnIndex].DataType == Type.GetType("System.Boolean"))
                                                         {
-                                                            if ((string)tableFromExcelFile.Rows[m][n] == "0" || (string)tableFromExcelFile.Rows[m][n] == "false")
+                                                            if (tableFromExcelFile.Columns[n].DataType == Type.GetType("System.Boolean"))
+                                                                newRow[columnIndex] = tableFromExcelFile.Rows[m][n];
+                                                            else if ((string)tableFromExcelFile.Rows[m][n] == "0" || (string)tableFromExcelFile.Rows[m][n] == "false")
                                                                 newRow[columnIndex] = false;
                                                             else
                                                                 newRow[columnIndex] = true;
