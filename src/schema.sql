@@ -40,32 +40,23 @@ CREATE TABLE IF NOT EXISTS TbCustomPropertyApplications (
 
 -- Hole standards: standards, hole types, categories and their size tables.
 -- A standard with [hasholes] appears in the hole wizard tree. Its own tables all start with its
--- TableNamePrefix (a copied standard gets USER<n>_ in front): here those of a standard with the
--- prefix STD_, whose standards row would name STD_Categories and STD_Types.
+-- TableNamePrefix (a copied standard gets USER<n>_ in front); its row names its categories table
+-- (CategoryID) and its types table (TypeID). Those tables come with the standard's data, and the
+-- code reads these columns of them:
+--   categories: [name], [TypeID] (a hole-type table), [Protected].
+--   types: [ID], [name], [CategoryID] (the hole-type table that holds the type's rows),
+--     [HasHoles], [Protected].
+--   a hole-type table, one row per hole item: [ID], [name], [Title], [ValidHoleTypes] (a HoleType
+--     value), [DataTable] (the size table, its first character standing for the prefix),
+--     [DataTableSortField], [SWConst_Enum_Value], [PartNumberID], [Enabled], [HasHoles],
+--     [StackComponent], [ConfigurationTable], [Filename], [Protected].
+--   a size table, the thread data and the screw clearances: [key] integer primary key,
+--     [enabled] boolean, and their values ([SIZE], [thd_dia], ...).
 create table [standards] ([name] text, [enabled] boolean, [protected] boolean, [OrderId] integer,
     [TableNamePrefix] text, [CategoryID] text, [TypeID] text, [DefaultUnits] text,
     [TypeConvertTable] text, [HasStackComponents] boolean, [HasHoles] boolean, [IsToolbox] boolean,
     [SwConstEnumValue] integer, [SmartFastenerComponentTables] text, [ScrewClearancesTable] text,
     [ScrewClearancesExcludedTable] text, [Installed] boolean);
-
--- Categories: TypeID names a hole-type table.
-create table [STD_Categories] ([name] text, [TypeID] text, [Protected] boolean);
-
--- Types: CategoryID names the hole-type table that holds the type's rows.
-create table [STD_Types] ([ID] text, [name] text, [CategoryID] text, [HasHoles] boolean,
-    [Protected] boolean);
-
--- A hole-type table: one row per hole item. ValidHoleTypes is a HoleType value; DataTable names
--- the size table, its first character standing for the prefix.
-create table [STD_Holes] ([ID] text, [name] text, [Title] text, [ValidHoleTypes] integer,
-    [DataTable] text, [DataTableSortField] text, [SWConst_Enum_Value] integer, [PartNumberID] text,
-    [Enabled] boolean, [HasHoles] boolean, [StackComponent] boolean, [ConfigurationTable] text,
-    [Filename] text, [Protected] boolean);
-
--- A size table, the thread data and the screw clearances of the standard.
-create table [STD_Sizes] ([key] integer primary key, [enabled] boolean, [SIZE] text);
-create table [STD_data_thrd] ([key] integer primary key, [enabled] boolean, [thd_dia] text);
-create table [STD_ScrewClearances] ([key] integer primary key, [enabled] boolean, [SIZE] text);
 
 
 -- The settings tables are created by their recordsets when first opened, the permissions table

@@ -793,10 +793,6 @@ namespace Microsoft.Office.Interop.Excel
             {
                 cell.SetCellValue((bool)value);
             }
-            else if (value is DateTime)
-            {
-                cell.SetCellValue((DateTime)value);
-            }
             else if (sText == null && value is IConvertible && !(value is char))
             {
                 cell.SetCellValue(Convert.ToDouble(value, CultureInfo.CurrentCulture));

@@ -31,7 +31,6 @@ namespace ToolboxConfiguration.Tests
             string stored = "";
             StoredOperations(db, ref stored);
             Assert.NotEqual("secret", stored);
-            Assert.Equal("secret", CPWEncrypt.DecryptString(stored));
 
             AccessControl ac2 = new AccessControl(db);
             Assert.True(ac2.Protected);

@@ -7,15 +7,21 @@ namespace ToolboxConfiguration.Tests
     public class HoleStandardTests
     {
         /// <summary>
-        /// The schema's STD_ tables under two standards with holes and one without; a standard's
-        /// hole items would need the App (HwHoleItem reads the settings), so STD_Holes stays empty
-        /// here and no hole type is built.
+        /// A standard's STD_ tables, in the columns schema.sql names, under two standards with
+        /// holes and one without; a standard's hole items would need the App (HwHoleItem reads the
+        /// settings), so STD_Holes stays empty here and no hole type is built.
         /// </summary>
         private static DbDatabase NewStandards()
         {
             DbDatabase db = DbDatabaseTests.NewDatabase(true);
             string err = "";
             Assert.True(db.ExecuteSQL(
+                "create table [STD_Categories] ([name] text, [TypeID] text, [Protected] boolean);" +
+                "create table [STD_Types] ([ID] text, [name] text, [CategoryID] text, [HasHoles] boolean, [Protected] boolean);" +
+                "create table [STD_Holes] ([ID] text, [name] text, [Title] text, [ValidHoleTypes] integer, [DataTable] text, [DataTableSortField] text," +
+                " [SWConst_Enum_Value] integer, [PartNumberID] text, [Enabled] boolean, [HasHoles] boolean, [StackComponent] boolean," +
+                " [ConfigurationTable] text, [Filename] text, [Protected] boolean);" +
+                "create table [STD_Sizes] ([key] integer primary key, [enabled] boolean, [SIZE] text);" +
                 "insert into standards ([name], [enabled], [OrderId], [TableNamePrefix], [CategoryID], [TypeID], [HasHoles], [ScrewClearancesTable]) values ('Second', 1, 2, 'STD_', 'STD_Categories', 'STD_Types', 1, 'std_ScrewClearances');" +
                 "insert into standards ([name], [enabled], [OrderId], [TableNamePrefix], [HasHoles]) values ('First', 0, 1, 'USER0_STD_', 1);" +
                 "insert into standards ([name], [enabled], [OrderId], [HasHoles]) values ('NoHoles', 1, 0, 0);" +

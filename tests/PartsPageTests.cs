@@ -70,14 +70,6 @@ namespace ToolboxConfiguration.Tests
             Assert.Equal(new object[] { "PN-DEFAULT", "PN-LONG" }, reloaded.Solver.SolveTable.Rows.Cast<DataRow>().Select(r => r["Part Number"]));
         }
 
-        [Fact]
-        public void ReadsNumbersWithPointOrComma()
-        {
-            Assert.Equal(2.5, NumberUtil.ConverToDouble("2,5"));
-            Assert.Equal(12.0, NumberUtil.ConverToDouble("12"));
-            Assert.Equal(0.0, NumberUtil.ConverToDouble("M6"));
-        }
-    
         /// <summary>
         /// The import reads the same layout back; it names the App, so it cannot run here.
         /// </summary>

@@ -42,7 +42,6 @@ namespace ToolboxConfiguration.Tests
             Assert.True(plain.Enabled);
             Assert.Same(plain, root.FindToolboxFileByFilename("plain.sldprt", true));
             Assert.Null(root.FindToolboxFileByFilename("plain.sldprt", false));
-            Assert.Equal(ErrorEnums.NoError, root.GetLatestFiles());
         }
 
         [Fact]

@@ -85,7 +85,6 @@ namespace sldtoolboxdata
         /// </summary>
         public SwMaterialsCollection(string sMaterialFile, CustomPropertyValue value)
         {
-            Value = value;
             if (File.Exists(sMaterialFile))
             {
                 foreach (XElement material in XDocument.Load(sMaterialFile).Descendants().Where(e => string.Compare(e.Name.LocalName, "material", true) == 0))
@@ -97,8 +96,6 @@ namespace sldtoolboxdata
                 }
             }
         }
-
-        public CustomPropertyValue Value { get; private set; }
     }
 
     /// <summary>

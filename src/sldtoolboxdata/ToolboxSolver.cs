@@ -121,10 +121,7 @@ namespace sldtoolboxdata
 
         public SolveErrors(ToolboxFile file)
         {
-            File = file;
         }
-
-        public ToolboxFile File { get; private set; }
 
         public List<SolveError> DataError
         {
