@@ -279,6 +279,11 @@ namespace sldtoolboxdata
         private List<CustomPropertyDefinition> iDefinitions;
         private List<string> iDeletedDefinitions = new List<string>();
         private Dictionary<string, string> iRenamedDefinitions = new Dictionary<string, string>();
+        /// <summary>
+        /// Set from a change of the definitions until they are saved, also where the root's Dirty
+        /// is cleared before (as a purge does).
+        /// </summary>
+        internal bool iDefinitionsChanged;
 
         /// <summary>
         /// The custom properties of the library, read from the database on first use.
@@ -357,12 +362,6 @@ namespace sldtoolboxdata
                 file.RenameApplied(definition.Name, definition.Name);
             }
         }
-
-        /// <summary>
-        /// Set from a change of the definitions until they are saved, also where the root's Dirty
-        /// is cleared before (as a purge does).
-        /// </summary>
-        internal bool iDefinitionsChanged;
 
         private void DefinitionsChanged()
         {
