@@ -280,6 +280,15 @@ namespace ToolboxConfiguration
                 }
             }
         }
+        private void OnSelectMaterial(object sender, SelectionChangedEventArgs e)
+        {
+            ListBox materialList = sender as ListBox;
+            CustomPropertyValue materialValue = materialList.DataContext as CustomPropertyValue;
+            if (materialValue != null && materialList.SelectedItem != null)
+            {
+                materialValue.Value = materialList.SelectedItem as string;
+            }
+        }
         #region window Events
         /// <summary>
         /// Names of the other custom properties, used for the duplicate-name check. Null skips both

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using sldtoolboxdata;
 using Xunit;
@@ -146,6 +147,17 @@ namespace ToolboxConfiguration.Tests
             reloaded.ToolboxDirectory.Root.DeleteCustomProperty(renamed);
             hexAgain.Solver.SolveAllConfigs(null, null);
             Assert.False(hexAgain.Solver.SolveTable.Columns.Contains("Coating"));
+        }
+
+        [Fact]
+        public void MaterialListGivesTheNamesOfTheMaterialFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(file, "<mstns:materialdb xmlns:mstns=\"http://example.org/materials\"><classification name=\"Steel\">"
+                + "<material name=\"AISI 1020\" /><material name=\"Alloy Steel\" /></classification></mstns:materialdb>");
+            Assert.Equal(new[] { "AISI 1020", "Alloy Steel" }, new SwMaterialsCollection(file, null));
+            File.Delete(file);
+            Assert.Empty(new SwMaterialsCollection(file, null));
         }
 
         [Fact]

@@ -16,6 +16,7 @@ namespace sldtoolboxdata
         private string iValue;
         private bool iEnabled = true;
         private bool iPopupOpen;
+        private SwMaterialsCollection iMaterials;
         internal CustomPropertyDefinition iDefinition;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -65,7 +66,11 @@ namespace sldtoolboxdata
             get { return iDefinition.Values.Any(v => v != this && v.Enabled && !v.Deleted); }
         }
 
-        public SwMaterialsCollection Materials { get; set; }
+        public SwMaterialsCollection Materials
+        {
+            get { return iMaterials; }
+            set { iMaterials = value; Changed("Materials"); }
+        }
 
         public bool PopupOpen
         {
