@@ -99,7 +99,7 @@ namespace ToolboxConfiguration
                 return true;
             string sql = "";
             long operations;
-            if (this._password.Length == 0)
+            if (string.IsNullOrEmpty(this._password))
             {
                 if (this._db.TableExists("sw_access") && !this._db.ExecuteSQL("drop table [sw_access]", ref sErrorMessage))
                     return false;
