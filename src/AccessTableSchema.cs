@@ -160,7 +160,7 @@ namespace ToolboxConfiguration
                         }
                         string sFieldName = row["COLUMN_NAME"].ToString();
                         FieldDefinition fm = new FieldDefinition(sFieldName, ft);
-                        if (ft == FieldType.Text)
+                        if (ft == FieldType.Text && row["CHARACTER_MAXIMUM_LENGTH"] != System.DBNull.Value)
                         {
                             fm.FieldSize = Convert.ToInt32(row["CHARACTER_MAXIMUM_LENGTH"]);
                         }
