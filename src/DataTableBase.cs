@@ -292,7 +292,7 @@ namespace ToolboxConfiguration
 
                         // Update sends a GetChanges copy, so the main table's rows stay marked
                         // changed until AcceptChanges. If Update throws, this returns false with
-                        // changes still pending and notifications off until RestoreNotifications.
+                        // changes still pending and notifications switched back on.
                         _sqliteadapter.Update(DataTable.GetChanges());
                     }
                     else //Access Database connection
@@ -309,6 +309,7 @@ namespace ToolboxConfiguration
                 }
                 catch (Exception)
                 {
+                    _notify_changes = true;
                     return false;
                 }
             }
