@@ -278,6 +278,10 @@ namespace ToolboxConfiguration
             {
                 sErrorMessage = e.Message;
             }
+            catch (SQLiteException e)
+            {
+                sErrorMessage = e.Message;
+            }
 
             return false;
 
