@@ -72,6 +72,7 @@ namespace ToolboxConfiguration
     {
         protected override void OnClick()
         {
+            base.OnClick();
             ContextMenu ctm = this.Parent as ContextMenu;
             if (ctm != null)
             {
