@@ -367,7 +367,10 @@ public class DynamicGridView : ListView
                 cfgItemDataTable2.SuspendNotifications();
             }
             ListViewItem listViewItem3 = ItemContainerGenerator.ContainerFromItem(dataRowView) as ListViewItem;
-            listViewItem3.IsSelected = false;
+            if (listViewItem3 != null)
+            {
+                listViewItem3.IsSelected = false;
+            }
             bool flag2 = false;
             // Set before any row is written so that the writes in the loop are not treated as new
             // user clicks.
@@ -456,7 +459,7 @@ public class DynamicGridView : ListView
             if (frameworkElement is T child && child.Name == name)
             {
                 val = child;
-                continue;
+                break;
             }
             val = FindChildFromName<T>(frameworkElement, name);
             if (val != null)
@@ -752,7 +755,7 @@ public class DynamicGridView : ListView
                     // Rule 999 and rule 1001 columns become editable only while the matching Allow
                     // flag is set. This must happen before GetColumnControlType, which reads
                     // _edit_fields.
-                    if (ruleDefBase.RuleId == 999 && !_hidden_fields.Contains(column.Caption))
+                    if (ruleDefBase.RuleId == 999 && (_hidden_fields == null || !_hidden_fields.Contains(column.Caption)))
                     {
                         if (toolboxFile.AllowCustomConfigName.GetValueOrDefault())
                         {
@@ -763,7 +766,7 @@ public class DynamicGridView : ListView
                             RemoveEditFieldName(column.Caption);
                         }
                     }
-                    if (ruleDefBase.RuleId == 1001 && !_hidden_fields.Contains(column.Caption))
+                    if (ruleDefBase.RuleId == 1001 && (_hidden_fields == null || !_hidden_fields.Contains(column.Caption)))
                     {
                         if (toolboxFile.AllowCustomDesignation.GetValueOrDefault())
                         {
@@ -797,7 +800,7 @@ public class DynamicGridView : ListView
                         gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, value3, DataContext is ToolboxFile, newValue3);
                     }
                 }
-                else
+                if (gridViewColumn2.CellTemplate == null)
                 {
                     if (column.ColumnName == "Part Number" || column.ColumnName == "Comment" || column.ColumnName == "Description")
                     {

@@ -2900,6 +2900,7 @@ namespace ToolboxConfiguration
                 if (_find_element != null && _find_element.Name == name)
                 {
                     _r = _find_element;
+                    break;
                 }
                 else
                 {

@@ -486,9 +486,8 @@ namespace sldtoolboxdata
         }
 
         /// <summary>
-        /// Off: with it on, the configurations grid gives a cell template only to the part
-        /// number, description and comment columns filled by an expression, and shows no value
-        /// in the other columns.
+        /// Off: with it on, the configurations grid shows the part number, description and
+        /// comment columns filled by an expression as plain labels.
         /// </summary>
         public bool m_PRJ17317
         {
