@@ -34,10 +34,11 @@ namespace ToolboxConfiguration
             bool bSuccess = true;
             using (new ForceEnglishCulture())
             {
+                Application excelApp = null;
                 try
                 {
                     // Attempt to open file
-                    Application excelApp = new ApplicationClass();
+                    excelApp = new ApplicationClass();
                     excelApp.Visible = false;
                     Workbooks excelWorkbooks = excelApp.Workbooks;
                     Workbook excelWorkbook = excelWorkbooks.Add(Type.Missing);
@@ -186,6 +187,7 @@ namespace ToolboxConfiguration
                 {
                     sErrorMsg = "Export Failed, '" + e.Message + "'";
                     bSuccess = false;
+                    QuitExcel(excelApp);
                 }
             }
             return bSuccess;
@@ -336,10 +338,11 @@ namespace ToolboxConfiguration
             bool bSuccess = true;
             using (new ForceEnglishCulture())
             {
+                Application excelApp = null;
                 try
                 {
                     // Attempt to open file
-                    Application excelApp = new ApplicationClass();
+                    excelApp = new ApplicationClass();
                     excelApp.Visible = false;
                     Workbooks excelWorkbooks = excelApp.Workbooks;
                     Workbook excelWorkbook = excelWorkbooks.Open(iFilename,
@@ -368,6 +371,12 @@ namespace ToolboxConfiguration
                             int nRow;
 
 
+                            // The configurations are solved on demand when no table exists yet.
+                            if (theFastener.Solver.SolveTable == null)
+                            {
+                                theFastener.ResetSolver();
+                                theFastener.Solver.SolveAllConfigs(null, null);
+                            }
                             DataTable theTable = theFastener.Solver.SolveTable;
 
 
@@ -604,11 +613,28 @@ namespace ToolboxConfiguration
                 catch (Exception)
                 {
                     // sErrorMsg is left unchanged on an exception.
+                    QuitExcel(excelApp);
                     return false;
                 }
             }
             return bSuccess;
         }   // Import()
+
+        private void QuitExcel(Application excelApp)
+        {
+            if (excelApp == null) return;
+            try
+            {
+                excelApp.DisplayAlerts = false;
+                excelApp.Quit();
+            }
+            catch (COMException)
+            {
+            }
+            Marshal.ReleaseComObject(excelApp);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
 
         private tbConfigureApp App
         {
