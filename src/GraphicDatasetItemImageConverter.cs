@@ -2086,7 +2086,7 @@ namespace ToolboxConfiguration
                 // image and end in the null return below, so the bound image shows nothing.
                 if (!string.IsNullOrEmpty(imageFileName))
                 {
-                    imageFileName = "pack://application:,,/images/" + imageFileName;
+                    imageFileName = "pack://application:,,,/images/" + imageFileName;
                     // A new BitmapImage is built on every call and nothing is cached, so each
                     // binding update creates a fresh image object. The Uri constructor throws if
                     // the joined string is not a valid absolute URI.
