@@ -216,11 +216,15 @@ namespace ToolboxConfiguration
 
             if (iDataTables != null)
             {
-               // Each table saves on its own, and its result does not change what this method
-               // returns.
+               // Each table saves on its own; a table that fails to save stops the save, leaves
+               // the item dirty and makes this method return false.
                foreach (HwDataTable aDataTable in iDataTables)
                {
                   bool bSaved = aDataTable.Save();
+                  if (!bSaved)
+                  {
+                     return false;
+                  }
                }
             }
 
