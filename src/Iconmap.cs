@@ -218,7 +218,7 @@ namespace ToolboxConfiguration
             // With no icon, "" is returned rather than a URI pointing only at the images folder.
             if (!string.IsNullOrEmpty(sIcon))
             {
-                return ("pack://application:,,/images/" + sIcon);
+                return ("pack://application:,,,/images/" + sIcon);
             }
             return ("");
         }
