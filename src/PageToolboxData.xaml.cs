@@ -183,6 +183,11 @@ namespace ToolboxConfiguration
             {
                 _regen_table = false;
                 changeEditToolboxData(false);
+                if (_regen_rules)
+                {
+                    _regen_rules = false;
+                    file.ResetSolver();
+                }
                 _worker_thread.RunWorkerAsync(file);
                 return;
             }
