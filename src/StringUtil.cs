@@ -328,6 +328,11 @@ namespace ToolboxConfiguration
             {
                 return sInput;
             }
+            // A name already in brackets is returned trimmed as it is.
+            if (sInput.StartsWith("[") && sInput.EndsWith("]"))
+            {
+                return sInput;
+            }
             // Every other name is trimmed and wrapped in brackets, so " Size " becomes "[Size]".
             return "[" + sInput + "]";
         }

@@ -85,6 +85,8 @@ namespace ToolboxConfiguration.Tests
             Assert.Equal("4", dt.Rows[1]["SIZE"]);
             Assert.Equal("10", dt.Rows[2]["SIZE"]);
             Assert.Null(new HwDataTable("missing", "SIZE", db).DataTable);
+            // A sort column already in brackets is used as it is.
+            Assert.Equal(3, new HwDataTable("STD_Sizes", "[SIZE]", db).DataTable.Rows.Count);
         }
 
         /// <summary>
