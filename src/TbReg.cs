@@ -140,7 +140,7 @@ namespace ToolboxConfiguration
                     StringBuilder temp = new StringBuilder(255);
                     GetPrivateProfileString("OEMNAME",
                          "OEMREGISTRYNAME",
-                         "NONE", temp,
+                         "", temp,
                          255, regini);
                     string s = temp.ToString();
                     if (s.Length > 3)
