@@ -189,7 +189,7 @@ namespace ToolboxConfiguration
                                 string newruleString = "";
                                 for (int i = 0; i < ruleParts.Length; i++)
                                 {
-                                    if (!ruleParts[i].Equals(tempString))
+                                    if (!ruleParts[i].Trim().Equals(tempString))
                                     {
                                         if (string.IsNullOrEmpty(newruleString))
                                         {
