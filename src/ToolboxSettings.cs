@@ -1641,7 +1641,7 @@ namespace ToolboxConfiguration
         }
         public bool ChangeErrorOnReadOnlyMode
         {
-            get { return _change_read_only_mode; }
+            get { return !_change_read_only_mode; }
             set
             {
                 // Stores the inverse of value, and notifies (marking dirty) only when value is
