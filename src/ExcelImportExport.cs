@@ -610,9 +610,9 @@ namespace ToolboxConfiguration
                     GC.Collect();
                     GC.WaitForPendingFinalizers();
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                    // sErrorMsg is left unchanged on an exception.
+                    sErrorMsg = e.Message;
                     QuitExcel(excelApp);
                     return false;
                 }

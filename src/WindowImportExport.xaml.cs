@@ -26,7 +26,7 @@ namespace ToolboxConfiguration
         /// <summary>
         /// Handlers and progress reporting are wired before Window_Loaded starts the worker.
         /// _error_msg starts empty so the completion handler shows a message only if Import or
-        /// Export wrote one.
+        /// Export wrote one or threw an exception.
         /// </summary>
         public WindowImportExport(string sFilename, ToolboxFile theFastener, bool bExport)
         {
@@ -86,6 +86,10 @@ namespace ToolboxConfiguration
         {
             // The progress window closes first, so any error box appears after it is gone.
             Close();
+            if (e.Error != null && _error_msg.Length == 0)
+            {
+                _error_msg = e.Error.Message;
+            }
             if(_error_msg.Length>0)
             {
                 TbMessageBox.Show(_error_msg);
