@@ -101,9 +101,6 @@ namespace ToolboxConfiguration
             }
 
             if (!_handler.isDataValid()) return;
-            // Setting DialogResult closes the modal window, but the rest of this handler still
-            // runs before ShowDialog returns.
-            this.DialogResult = true;
             //Supend notification to avoid loading the Database twice
             if (_data_owner != null) _data_owner.SuspendNotifications();
             // create a new row ready to be added to the table
@@ -120,7 +117,7 @@ namespace ToolboxConfiguration
                         // values are stored as text and converted by the column.
                         if (item.FieldType.FullName.Equals("System.Double"))
                         {
-                            if (item.FieldValue.Contains(","))
+                            if (item.FieldValue.Contains(",") && !item.FieldValue.Contains("."))
                             {
                                 NumberFormatInfo setPrecision = new NumberFormatInfo();
                                 setPrecision.NumberDecimalSeparator = ",";
@@ -153,11 +150,20 @@ namespace ToolboxConfiguration
                 try
                 {
                     _data_table.Rows.Add(drNew);
-                    // Notifications resume only after the row is in the table, so the owner reacts
+                    // Setting DialogResult closes the modal window, but the rest of this handler still
+                    // runs before ShowDialog returns.
+                    this.DialogResult = true;
+                }
+                catch (Exception ex)
+                {
+                    TbMessageBox.Show(ex.Message);
+                }
+                finally
+                {
+                    // Notifications resume only after the add has been attempted, so the owner reacts
                     // once to the finished row.
                     if (_data_owner != null) _data_owner.RestoreNotifications();
                 }
-                catch (Exception ) { }
             }
         }
 
