@@ -411,8 +411,9 @@ namespace ToolboxConfiguration
 
                             ((Excel._Worksheet)worksheet).Activate();
 
+                            ((Excel._Worksheet)worksheet).UsedRange.ClearContents();
                             //-- remove sort keys
-                            int dtIndex = getDatatableIndexByName(sheet_name);
+                            int dtIndex = ii;
                             // A copy is edited so that dropping rows and columns for export leaves
                             // the table the user is editing unchanged.
                             System.Data.DataTable export_table = this.lDatabaseTables[dtIndex].DatabaseTables.Copy();
@@ -532,6 +533,10 @@ namespace ToolboxConfiguration
                 case 24: strRange = "X"; break;
                 case 25: strRange = "Y"; break;
                 case 26: strRange = "Z"; break;
+                default:
+                    for (int n = nCol; n > 0; n = (n - 1) / 26)
+                        strRange = (char)('A' + (n - 1) % 26) + strRange;
+                    break;
             }
             return strRange + nRow.ToString();
 

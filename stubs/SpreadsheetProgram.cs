@@ -129,6 +129,10 @@ namespace Microsoft.Office.Interop.Excel
         /// The first cell, by rows, whose whole value reads as What; null when none does.
         /// </summary>
         Range Find(string What, object After, XlFindLookIn LookIn, XlLookAt LookAt, XlSearchOrder SearchOrder, XlSearchDirection SearchDirection, bool MatchCase, object MatchByte, object SearchFormat);
+        /// <summary>
+        /// Empties the values of the range's cells and keeps their formats.
+        /// </summary>
+        void ClearContents();
     }
 
     public interface Font
@@ -749,6 +753,18 @@ namespace Microsoft.Office.Interop.Excel
                 }
             }
             return null;
+        }
+
+        public void ClearContents()
+        {
+            for (int r = Math.Max(iRow1 - 1, iSheet.FirstRowNum); r <= Math.Min(iRow2 - 1, iSheet.LastRowNum); r++)
+            {
+                IRow row = iSheet.GetRow(r);
+                for (int c = iColumn1; row != null && c <= Math.Min(iColumn2, (int)row.LastCellNum); c++)
+                {
+                    row.GetCell(c - 1)?.SetBlank();
+                }
+            }
         }
 
         /// <summary>
