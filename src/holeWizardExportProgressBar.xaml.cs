@@ -118,8 +118,12 @@ namespace ToolboxConfiguration
 
         private void _worker_thread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Closes on every outcome. Exceptions are swallowed inside DoWork, so no error reaches
-            // this handler from the export itself.
+            // Closes on every outcome. An export failure from DoWork arrives in e.Error and is
+            // shown before closing.
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, iTitle);
+            }
             Close();
         }
 
@@ -212,6 +216,8 @@ namespace ToolboxConfiguration
                                 col = 0;
                                 for (int j = 0; j < seltable.Columns.Count; j++)
                                 {
+                                    if (seltable.Columns[j].ColumnName.StartsWith("sort_"))
+                                        continue;
                                     // Stored as text "0" or "1". A DBNull value makes
                                     // Convert.ToBoolean throw, which ends the whole export through
                                     // the catch.
@@ -353,12 +359,12 @@ namespace ToolboxConfiguration
                             }
                             if (excel_worksheet == null)
                             {
-                                // Added before the active sheet. Existing sheets are overwritten
-                                // cell by cell and never cleared, so rows or columns beyond the
-                                // current table keep their earlier contents.
+                                // Added before the active sheet. Existing sheets have their
+                                // previous contents cleared before the current table is written.
                                 excel_worksheet = excel_app.Worksheets.Add(Missing.Value, Missing.Value, 1, Missing.Value) as Excel.Worksheet;
                                 excel_worksheet.Name = validatedSheetName;
                             }
+                            excel_worksheet.Cells.ClearContents();
                             excel_worksheet.Activate();
 
                             int col = 0;
@@ -382,6 +388,8 @@ namespace ToolboxConfiguration
                                 col = 0;
                                 for (int j = 0; j < seltable.Columns.Count; j++)
                                 {
+                                    if (seltable.Columns[j].ColumnName.StartsWith("sort_"))
+                                        continue;
                                     if (seltable.Columns[j].ColumnName.ToLower().Equals("enabled"))
                                     {
                                         Object dVal = seltable.Rows[row][j];
@@ -459,13 +467,14 @@ namespace ToolboxConfiguration
 			catch(System.Exception ex)
 			{
 				System.String cErrMsg = "  exception caught " + ex.Message;
-				// Excel is quit and released on failure. The exception is not rethrown or shown.
+				// Excel is quit and released on failure, then the exception is rethrown to the completion handler.
 				if (excel_app != null)
 				{
 					excel_app.Quit();
 					while(System.Runtime.InteropServices.Marshal.ReleaseComObject(excel_app) != 0);
 				}
 				excel_app = null;
+				throw;
 			}
         }
 
