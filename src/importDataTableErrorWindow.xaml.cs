@@ -280,6 +280,8 @@ namespace ToolboxConfiguration
                     // Excel.
                     if (tmpFileName.ToLower().EndsWith(".txt"))
                     {  //Save to Tab separated text file
+                        try
+                        {
                         // An existing file is deleted first so the output starts from an empty
                         // file.
                         if (File.Exists(tmpFileName))
@@ -295,6 +297,13 @@ namespace ToolboxConfiguration
                                     txtFileDump(tw);
                                  }
                             }
+                        }
+                        }
+                        catch (IOException err)
+                        {
+                            MessageBox.Show(err.Message);
+                            this.DialogResult = false;
+                            return;
                         }
                     }
                     else
