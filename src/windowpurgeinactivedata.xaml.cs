@@ -123,7 +123,10 @@ namespace ToolboxConfiguration
 			if (cursorReset)
 				Cursor = oldCursor;
 
-			// Closes on every outcome, because e.Error and e.Cancelled are not examined.
+			// Closes on every outcome; an error from the worker is shown to the user first.
+			if (e.Error != null)
+				MessageBox.Show(this, e.Error.Message, Title, MessageBoxButton.OK, MessageBoxImage.Error);
+
 			this.Close();
 		}
 
