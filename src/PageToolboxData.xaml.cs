@@ -605,7 +605,7 @@ namespace ToolboxConfiguration
                             else if (err.DataErrorType == DataErrorType_e.InvalidConfig)
                             {
                                 string invalidConfigNameerrormsg = App.GetResourceString(ResourceStrings.textInvalidConfigName);
-                                // SWBR-2568 adding a list of characters that are not valid for config names (same as sw but also including @)
+                                // Adding a list of characters that are not valid for config names (same as sw but also including @)
                                 invalidConfigNameerrormsg = invalidConfigNameerrormsg + " \\ / : * ? \" < > | @";
                                 err.setErrorStr(invalidConfigNameerrormsg);
                             }
@@ -709,7 +709,7 @@ namespace ToolboxConfiguration
                                 else if (err.DataErrorType == DataErrorType_e.InvalidConfig)
                                 {
                                     string invalidConfigNameerrormsg = App.GetResourceString(ResourceStrings.textInvalidConfigName);
-                                    // SWBR-2568 adding a list of characters that are not valid for config names (same as sw but also including @)
+                                    // Adding a list of characters that are not valid for config names (same as sw but also including @)
                                     invalidConfigNameerrormsg = invalidConfigNameerrormsg + " \\ / : * ? \" < > | @";
                                     err.setErrorStr(invalidConfigNameerrormsg);
                                 }
@@ -2252,7 +2252,7 @@ namespace ToolboxConfiguration
                 }
             }
 
-            //to fix SWBR-2108, Checking the chkfile is null or not before make any changes.
+            // Checking the chkfile is null or not before make any changes.
             ErrorEnums chkfile = library.checkForConfigNDesignTable(library.Filename);
             // Editing stops when the file's configurations or design table fail this check. The
             // message comes from resources when the error has one; otherwise the enum name is
@@ -2359,7 +2359,7 @@ namespace ToolboxConfiguration
                             else if (err.DataErrorType == DataErrorType_e.InvalidConfig)
                             {
                                 string invalidConfigNameerrormsg = App.GetResourceString(ResourceStrings.textInvalidConfigName);
-                                // SWBR-2568 adding a list of characters that are not valid for config names (same as sw but also including @)
+                                // Adding a list of characters that are not valid for config names (same as sw but also including @)
                                 invalidConfigNameerrormsg = invalidConfigNameerrormsg + " \\ / : * ? \" < > | @";
                                 err.setErrorStr(invalidConfigNameerrormsg);
                             }
@@ -2439,7 +2439,7 @@ namespace ToolboxConfiguration
                             else if (err.DataErrorType == DataErrorType_e.InvalidConfig)
                             {
                                 string invalidConfigNameerrormsg = App.GetResourceString(ResourceStrings.textInvalidConfigName);
-                                // SWBR-2568 adding a list of characters that are not valid for config names (same as sw but also including @)
+                                // Adding a list of characters that are not valid for config names (same as sw but also including @)
                                 invalidConfigNameerrormsg = invalidConfigNameerrormsg + " \\ / : * ? \" < > | @";
                                 err.setErrorStr(invalidConfigNameerrormsg);
                             }
@@ -2606,7 +2606,6 @@ namespace ToolboxConfiguration
             {
                 ToolboxFile file = _current_selection as ToolboxFile;
 
-                //to fix SWBR-2033 Variable config names read from vault not saved on 
                 ToolboxFile file1 = _current_selection as ToolboxFile;
 
                 SolveErrors errors = new SolveErrors(file1);
@@ -2637,7 +2636,7 @@ namespace ToolboxConfiguration
                             else if (err.DataErrorType == DataErrorType_e.InvalidConfig)
                             {
                                 string invalidConfigNameerrormsg = App.GetResourceString(ResourceStrings.textInvalidConfigName);
-                                // SWBR-2568 adding a list of characters that are not valid for config names (same as sw but also including @)
+                                // Adding a list of characters that are not valid for config names (same as sw but also including @)
                                 invalidConfigNameerrormsg = invalidConfigNameerrormsg + " \\ / : * ? \" < > | @";
                                 err.setErrorStr(invalidConfigNameerrormsg);
                             }
@@ -2670,7 +2669,6 @@ namespace ToolboxConfiguration
 
             TreeViewItem tvItem = e.OriginalSource as TreeViewItem;
 
-            //to fix SWBR-2439; SWBR- Cannot Access Hardware.ini to edit since Light services installed./No IPDM Login/Sharepoint PDM.
             if (tvItem.ItemContainerGenerator.Status == System.Windows.Controls.Primitives.GeneratorStatus.NotStarted)
             {
                 // Containers of an item whose generator has not started yet are produced by
@@ -2742,7 +2740,7 @@ namespace ToolboxConfiguration
                         {
                             if (file.HasRules)
                             {
-                                //to fix SWBR-2279 select first property toggle and update configuration count
+                                // Select first property toggle and update configuration count
                                 ConfigurableItems.SelectedIndex = 0;
 
                                 // Same cancel-and-restart hand-off as in RefreshSolveTable. The

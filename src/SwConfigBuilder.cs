@@ -197,7 +197,6 @@ namespace ToolboxConfiguration
         }
 
         // Note that the code no longer makes any attempts to delete existing configs or unsuppress or otherwise alter pre-existing configs in any way
-        // SLDBMT-3305
         public bool InitFastener(ref string sErrorMsg)
         {
             try
@@ -246,7 +245,6 @@ namespace ToolboxConfiguration
                 int lWarnings = 0;
                 if (App.Settings.CreateParts)
                 {
-                    // Defect SLDBMT-1022:  Problem when generating toolbox parts with HELP HERE (toolbox part name) buttons
                     // Copy master file to copy file and open the copy
                     _copy_filename = App.Settings.copyPartFolder + "\\" + "copy.sldprt";
                     // A leftover read-only copy would make File.Copy throw even with overwrite
@@ -449,8 +447,8 @@ namespace ToolboxConfiguration
                         // on disk.
                         needToAddFileToVault = true;
                     }
-                    //SLDBMT-3113:  was setting secure stamp so GetToolboxPropertyValue can read the fastener size. Changing to SetIsToolboxFileProperty so that config will be correct when clicking help here from the part
-                    // SLDBMT-3384 changing the order as custom properties are getting deleted from the config when assembled into a drawing
+                    // Was setting secure stamp so GetToolboxPropertyValue can read the fastener size. Changing to SetIsToolboxFileProperty so that config will be correct when clicking help here from the part
+                    // Changing the order as custom properties are getting deleted from the config when assembled into a drawing
                     _moddoc.SaveAsSilent(saveFilePath, true);
                     // The property is written to the saved file, after the save, not to the open
                     // copy.
@@ -466,15 +464,15 @@ namespace ToolboxConfiguration
                     // is set.
                     TbReg regUpgradeProps = new TbReg("Solidworks Toolbox Browser");
                     bool bDisableAutoUpgradeSilent = false;
-                    // SLDBMT-2124 UpgradeLegacyCustomProperties throws an exception message box every time if the custom properties are already upgraded or the migration fails.
+                    // UpgradeLegacyCustomProperties throws an exception message box every time if the custom properties are already upgraded or the migration fails.
                     regUpgradeProps.GetBoolValue("DisableToolboxCustomPropAutoUpgrade", ref bDisableAutoUpgradeSilent);
                     if (!bDisableAutoUpgradeSilent)
                     {
                         _moddoc_Extension.UpgradeLegacyCustomProperties(false);
                     }
 
-                    //SLDBMT-3113:  was setting secure stamp so GetToolboxPropertyValue can read the fastener size. Changing to SetIsToolboxFileProperty so that config will be correct when clicking help here from the part
-                    // SLDBMT-3384 changing the order as custom properties are getting deleted from the config when assembled into a drawing
+                    // Was setting secure stamp so GetToolboxPropertyValue can read the fastener size. Changing to SetIsToolboxFileProperty so that config will be correct when clicking help here from the part
+                    // Changing the order as custom properties are getting deleted from the config when assembled into a drawing
                     _moddoc.SaveAsSilent(saveFilePath, true);
                     _the_fastener.SetIsToolboxFileProperty("2", saveFilePath);
                     // Outside the vault each generated part is left read-only.
