@@ -782,7 +782,7 @@ public class DynamicGridView : ListView
             if (DataContext is ToolboxFile)
             {
                 ToolboxFile toolboxFile2 = DataContext as ToolboxFile;
-                if (toolboxFile2.m_PRJ17317)
+                if (toolboxFile2.ShowExpressionPropertiesAsLabels)
                 {
                     if (toolboxFile2.getStandardPropertyInstance(StandardPropertyType.Description).CfgTriStateEnabled.GetValueOrDefault() && column.ColumnName == "Description")
                     {

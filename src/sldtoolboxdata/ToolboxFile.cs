@@ -489,7 +489,7 @@ namespace sldtoolboxdata
         /// Off: with it on, the configurations grid shows the part number, description and
         /// comment columns filled by an expression as plain labels.
         /// </summary>
-        public bool m_PRJ17317
+        public bool ShowExpressionPropertiesAsLabels
         {
             get { return false; }
         }
