@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 namespace ToolboxConfiguration
 {
 	/// <summary>
-	/// Interaction logic for newDataDableName.xaml
+	/// Interaction logic for newDataTableName.xaml
 	/// </summary>
 	public partial class newDataTableName_c : Window
 	{
