@@ -46,13 +46,11 @@ namespace ToolboxConfiguration
             // CurrentPage is 2, and it throws otherwise.
             if (App.CurrentPage == 2)
             {
-                Uri test = ToolboxFrame.CurrentSource;
+                PageToolboxData_c partsPage = (PageToolboxData_c)ToolboxFrame.Content;
 
-                PageToolboxData_c test7 = (PageToolboxData_c)ToolboxFrame.Content;
+                bool bConfigErrorsShown = partsPage.checkConfigurationOnSave();
 
-                bool TestConfigChecked = test7.checkConfigurationOnSave();
-
-                if (TestConfigChecked == true)
+                if (bConfigErrorsShown == true)
                 {
                     return;
                 }
@@ -64,11 +62,9 @@ namespace ToolboxConfiguration
             // Refreshes the solve table after saving on page 2, whatever App.Save returned.
             if (App.CurrentPage == 2)
             {
-                Uri test2 = ToolboxFrame.CurrentSource;
+                PageToolboxData_c partsPage = (PageToolboxData_c)ToolboxFrame.Content;
 
-                PageToolboxData_c test7 = (PageToolboxData_c)ToolboxFrame.Content;
-
-                test7.RefreshSolveTable();
+                partsPage.RefreshSolveTable();
             }
         }
 

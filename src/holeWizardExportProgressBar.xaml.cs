@@ -153,12 +153,12 @@ namespace ToolboxConfiguration
 
 
                         int iSheet = 0;
-                        foreach (ConfigurableItemBase cfg8DataTable in ifastener.ConfigurableItems)
+                        foreach (ConfigurableItemBase cfgItem in ifastener.ConfigurableItems)
                         {
-                            string sheetName = cfg8DataTable.Name;
+                            string sheetName = cfgItem.Name;
                             UpdateLabel(sheetName);
 
-                            CfgItemHoleWizDataTable pPropTable = cfg8DataTable as CfgItemHoleWizDataTable;
+                            CfgItemHoleWizDataTable pPropTable = cfgItem as CfgItemHoleWizDataTable;
                             System.Data.DataTable seltable = pPropTable.DataTable;
 
                             int NewSheetCount = import_workbook.Worksheets.Count;
@@ -332,11 +332,11 @@ namespace ToolboxConfiguration
                                         Missing.Value,
                                         Missing.Value);
                         int iSheet = 0;
-                        foreach (ConfigurableItemBase cfg8DataTable in ifastener.ConfigurableItems)
+                        foreach (ConfigurableItemBase cfgItem in ifastener.ConfigurableItems)
                         {
-                            string sheetName = cfg8DataTable.Name;
+                            string sheetName = cfgItem.Name;
 
-                            CfgItemHoleWizDataTable pPropTable = cfg8DataTable as CfgItemHoleWizDataTable;
+                            CfgItemHoleWizDataTable pPropTable = cfgItem as CfgItemHoleWizDataTable;
                             System.Data.DataTable seltable = pPropTable.DataTable;
 
                             string validatedSheetName = sheetName;
