@@ -250,13 +250,13 @@ public class DynamicGridView : ListView
             AddHiddenFieldName("key");
             AddHiddenFieldName("sort_specification_Size");
             AddHiddenFieldName("enabled1");
-            string text = "On feature";
-            string newValue2 = text;
-            App.StringTranslator.TranslateString(text, ref newValue2);
-            string text2 = "Off feature";
-            string newValue3 = text2;
-            App.StringTranslator.TranslateString(text2, ref newValue3);
-            AddHiddenFieldName(newValue3);
+            string sOnFeature = "On feature";
+            string sOnFeatureCaption = sOnFeature;
+            App.StringTranslator.TranslateString(sOnFeature, ref sOnFeatureCaption);
+            string sOffFeature = "Off feature";
+            string sOffFeatureCaption = sOffFeature;
+            App.StringTranslator.TranslateString(sOffFeature, ref sOffFeatureCaption);
+            AddHiddenFieldName(sOffFeatureCaption);
             AddHiddenFieldName("Sort");
         }
         // Detach from the old table so it no longer drives this grid once it is replaced.
@@ -274,20 +274,20 @@ public class DynamicGridView : ListView
             DataView dataView2 = newValue as DataView;
             dataView2.Table.ColumnChanged += Table_ColumnChanged;
             ToolboxFile toolboxFile = null;
-            bool flag = false;
+            bool bSpecialLengthUI = false;
             if (DataContext is ToolboxFile)
             {
                 toolboxFile = (DataContext as ToolboxFile);
-                flag = toolboxFile.ApplySpecialLengthUI;
+                bSpecialLengthUI = toolboxFile.ApplySpecialLengthUI;
                 // Special-length fields are hidden only while columns are generated, then removed
                 // from the hidden list below. That way they do not stay hidden for later tables.
-                if (flag)
+                if (bSpecialLengthUI)
                 {
-                    SetupFastenerSpecialHiddenDataFields(toolboxFile, flag);
+                    SetupFastenerSpecialHiddenDataFields(toolboxFile, bSpecialLengthUI);
                 }
             }
             GenerateGridViewColumns(newValue as DataView);
-            if (toolboxFile != null && flag)
+            if (toolboxFile != null && bSpecialLengthUI)
             {
                 SetupFastenerSpecialHiddenDataFields(toolboxFile, bHideFields: false);
             }
@@ -356,7 +356,7 @@ public class DynamicGridView : ListView
                 }
                 return;
             }
-            bool flag4 = (bool)e.ProposedValue;
+            bool bEnabled = (bool)e.ProposedValue;
             if (SelectedItem is not DataRowView dataRowView)
             {
                 return;
@@ -371,7 +371,7 @@ public class DynamicGridView : ListView
             {
                 listViewItem3.IsSelected = false;
             }
-            bool flag2 = false;
+            bool bInRange = false;
             // Set before any row is written so that the writes in the loop are not treated as new
             // user clicks.
             _processing_multi_rows = true;
@@ -384,9 +384,9 @@ public class DynamicGridView : ListView
             {
                 if (item3.Row == e.Row || dataRowView == item3)
                 {
-                    if (!flag2)
+                    if (!bInRange)
                     {
-                        flag2 = true;
+                        bInRange = true;
                     }
                     else
                     {
@@ -400,9 +400,9 @@ public class DynamicGridView : ListView
                         return;
                     }
                 }
-                if (flag2)
+                if (bInRange)
                 {
-                    item3.Row["Enabled"] = flag4;
+                    item3.Row["Enabled"] = bEnabled;
                 }
             }
             _processing_multi_rows = false;
@@ -424,23 +424,23 @@ public class DynamicGridView : ListView
             DataTable table = e.Row.Table;
             if (table != null)
             {
-                int newValue = table.Rows.IndexOf(row);
-                string text = e.ProposedValue.ToString();
+                int nRow = table.Rows.IndexOf(row);
+                string sConfigName = e.ProposedValue.ToString();
                 // A configuration with a known part number copies its part number, description and
                 // comment into the row. An unknown one clears all three to empty strings. These
                 // writes raise ColumnChanged for other captions, so they do not re-enter this
                 // branch.
-                if (toolboxFile.PartNumbers.GetPartNumberByConfigName(text) is IPartNumber partNumber)
+                if (toolboxFile.PartNumbers.GetPartNumberByConfigName(sConfigName) is IPartNumber partNumber)
                 {
-                    table.Rows[newValue]["Part Number"] = partNumber.PartNumberValue;
-                    table.Rows[newValue]["Description"] = partNumber.Description;
-                    table.Rows[newValue]["Comment"] = partNumber.Comment;
+                    table.Rows[nRow]["Part Number"] = partNumber.PartNumberValue;
+                    table.Rows[nRow]["Description"] = partNumber.Description;
+                    table.Rows[nRow]["Comment"] = partNumber.Comment;
                 }
                 else
                 {
-                    table.Rows[newValue]["Part Number"] = "";
-                    table.Rows[newValue]["Description"] = "";
-                    table.Rows[newValue]["Comment"] = "";
+                    table.Rows[nRow]["Part Number"] = "";
+                    table.Rows[nRow]["Description"] = "";
+                    table.Rows[nRow]["Comment"] = "";
                 }
             }
         }
@@ -612,7 +612,7 @@ public class DynamicGridView : ListView
     {
         if (ShiftIsDown)
         {
-            bool flag = false;
+            bool bInSelection = false;
             bool enabledState = false;
             foreach (DataRowView item in Items)
             {
@@ -623,27 +623,27 @@ public class DynamicGridView : ListView
                 enabledState = GetEnabledState(listViewItem);
                 if (listViewItem.IsSelected)
                 {
-                    flag = true;
+                    bInSelection = true;
                 }
-                if (!flag && enabledState)
+                if (!bInSelection && enabledState)
                 {
                     return true;
                 }
                 if (listViewItem == lviIn)
                 {
-                    flag = false;
+                    bInSelection = false;
                 }
             }
             return false;
         }
-        int num = 0;
+        int nEnabled = 0;
         foreach (DataRowView item2 in Items)
         {
             if (Convert.ToBoolean(item2["enabled"]))
             {
-                num++;
+                nEnabled++;
             }
-            if (num > 1)
+            if (nEnabled > 1)
             {
                 return true;
             }
@@ -662,19 +662,19 @@ public class DynamicGridView : ListView
             return;
         }
         GridView gridView = new GridView();
-        string newValue2 = "";
-        bool flag = false;
-        string newValue3 = "UiAllowEditContent";
+        string sHeader = "";
+        bool bHoleWizard = false;
+        string sPermission = "UiAllowEditContent";
         if (DataContext is ConfigurableItemBase)
         {
             ConfigurableItemBase vClass = DataContext as ConfigurableItemBase;
             if (vClass is CfgItemHoleWizDataTable)
             {
-                flag = true;
+                bHoleWizard = true;
             }
-            if (flag)
+            if (bHoleWizard)
             {
-                newValue3 = "UiAllowEditContentHoleWizard";
+                sPermission = "UiAllowEditContentHoleWizard";
             }
             // The delete and add-row column is offered only for editable tables.
             if (!vClass.ReadOnly)
@@ -691,7 +691,7 @@ public class DynamicGridView : ListView
         {
             GridViewColumn gridViewColumn = new GridViewColumn();
             Type type = typeof(RowCustLabel);
-            gridViewColumn.CellTemplate = new GridCellDataTemplate("hidden_RowNo", type, bForeground: false, newValue3);
+            gridViewColumn.CellTemplate = new GridCellDataTemplate("hidden_RowNo", type, bForeground: false, sPermission);
             gridViewColumn.HeaderTemplate = (FindResource("AddToolboxConfigRowHeaderTemplate") as DataTemplate);
             int count = dView.Table.Rows.Count;
             if (count < 10000)
@@ -702,8 +702,8 @@ public class DynamicGridView : ListView
             {
                 gridViewColumn.Width = 54.0;
             }
-            Style newValue4 = resourceDictionary["ToolboxTable_GridViewColumnHeaderNOGripperStyle"] as Style;
-            gridViewColumn.HeaderContainerStyle = newValue4;
+            Style headerStyle = resourceDictionary["ToolboxTable_GridViewColumnHeaderNOGripperStyle"] as Style;
+            gridViewColumn.HeaderContainerStyle = headerStyle;
             gridView.Columns.Add(gridViewColumn);
         }
         foreach (DataColumn column in dView.Table.Columns)
@@ -721,13 +721,13 @@ public class DynamicGridView : ListView
             GridViewColumn gridViewColumn2 = new GridViewColumn();
             // The caption is the default header. The translator, keyed by ColumnName, may replace
             // it.
-            newValue2 = column.Caption;
-            App.StringTranslator.TranslateString(column.ColumnName, ref newValue2);
-            gridViewColumn2.Header = newValue2;
-            newValue3 = "UiAllowEditContent";
-            if (flag)
+            sHeader = column.Caption;
+            App.StringTranslator.TranslateString(column.ColumnName, ref sHeader);
+            gridViewColumn2.Header = sHeader;
+            sPermission = "UiAllowEditContent";
+            if (bHoleWizard)
             {
-                newValue3 = "UiAllowEditContentHoleWizard";
+                sPermission = "UiAllowEditContentHoleWizard";
             }
             // These are backing columns for expressions, features and sort order and are never
             // shown.
@@ -738,7 +738,7 @@ public class DynamicGridView : ListView
             // Part Number cells use a different permission key from other cells.
             if (column.ColumnName == "Part Number")
             {
-                newValue3 = "UiAllowEditFavorites";
+                sPermission = "UiAllowEditFavorites";
             }
             if (DataContext is ToolboxFile)
             {
@@ -746,7 +746,7 @@ public class DynamicGridView : ListView
                 RuleDefBase ruleDefBase = toolboxFile.Solver.RulesList.FindByName(column.Caption);
                 // Short editable custom-property columns get a fixed width. Here "short" means a
                 // translated header under 10 characters.
-                if (ruleDefBase != null && ruleDefBase is RuleDefCustomProperty && ruleDefBase.DisplayType == RuleDisplayTypeEnum.EditableText && newValue2.Length < 10)
+                if (ruleDefBase != null && ruleDefBase is RuleDefCustomProperty && ruleDefBase.DisplayType == RuleDisplayTypeEnum.EditableText && sHeader.Length < 10)
                 {
                     gridViewColumn2.Width = 90.0;
                 }
@@ -786,18 +786,18 @@ public class DynamicGridView : ListView
                 {
                     if (toolboxFile2.getStandardPropertyInstance(StandardPropertyType.Description).CfgTriStateEnabled.GetValueOrDefault() && column.ColumnName == "Description")
                     {
-                        Type value = typeof(CustLabel);
-                        gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, value, DataContext is ToolboxFile, newValue3);
+                        Type labelType = typeof(CustLabel);
+                        gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, labelType, DataContext is ToolboxFile, sPermission);
                     }
                     else if (toolboxFile2.getStandardPropertyInstance(StandardPropertyType.Comment).CfgTriStateEnabled.GetValueOrDefault() && column.ColumnName == "Comment")
                     {
-                        Type value2 = typeof(CustLabel);
-                        gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, value2, DataContext is ToolboxFile, newValue3);
+                        Type labelType = typeof(CustLabel);
+                        gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, labelType, DataContext is ToolboxFile, sPermission);
                     }
                     else if (toolboxFile2.getStandardPropertyInstance(StandardPropertyType.PartNumber).CfgTriStateEnabled.GetValueOrDefault() && column.ColumnName == "Part Number")
                     {
-                        Type value3 = typeof(CustLabel);
-                        gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, value3, DataContext is ToolboxFile, newValue3);
+                        Type labelType = typeof(CustLabel);
+                        gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, labelType, DataContext is ToolboxFile, sPermission);
                     }
                 }
                 if (gridViewColumn2.CellTemplate == null)
@@ -821,13 +821,13 @@ public class DynamicGridView : ListView
                     {
                         sIsUserCustProperty = false;
                     }
-                    gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, GetColumnControlType(column), DataContext is ToolboxFile, newValue3, sIsUserCustProperty);
+                    gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, GetColumnControlType(column), DataContext is ToolboxFile, sPermission, sIsUserCustProperty);
                 }
             }
             else
             {
-                bool flag2 = isDecimalType(column);
-                gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, GetColumnControlType(column), DataContext is ToolboxFile, newValue3, bIsFastenerCustomProperty: false, flag2);
+                bool bDecimal = isDecimalType(column);
+                gridViewColumn2.CellTemplate = new GridCellDataTemplate(column.ColumnName, GetColumnControlType(column), DataContext is ToolboxFile, sPermission, bIsFastenerCustomProperty: false, bDecimal);
             }
             gridView.Columns.Add(gridViewColumn2);
         }
@@ -849,7 +849,7 @@ public class DynamicGridView : ListView
         {
             return 0;
         }
-        int num = 0;
+        int nFields = 0;
         foreach (string item in specialLengthUIList)
         {
             if (bHideFields)
@@ -860,9 +860,9 @@ public class DynamicGridView : ListView
             {
                 RemoveHiddenFieldName(item);
             }
-            num++;
+            nFields++;
         }
-        return num;
+        return nFields;
     }
 
     private tbConfigureApp App
