@@ -47,7 +47,7 @@ namespace ToolboxConfiguration
         }
     }
 
-    public class ContextMENU : ContextMenu
+    public class DropDownMenu : ContextMenu
     {
         protected override void OnOpened(RoutedEventArgs e)
         {
@@ -68,7 +68,7 @@ namespace ToolboxConfiguration
         }
     }
 
-    public class MenuITEM : MenuItem
+    public class DropDownMenuItem : MenuItem
     {
         protected override void OnClick()
         {

@@ -945,7 +945,7 @@ namespace ToolboxConfiguration
                                     {
                                         if (col.Definition != null)
                                         {
-                                            MenuItem submenuitem = new MenuITEM { Header = col.Name };
+                                            MenuItem submenuitem = new DropDownMenuItem { Header = col.Name };
                                             _cSubMenuItems.Add(submenuitem);
                                         }
                                     }

@@ -15,7 +15,7 @@ namespace ToolboxConfiguration
     /// it copies the focused child item's header, plus a suffix, into the ToggleButton the
     /// ContextMenu was placed on, then closes the menu.
     /// </summary>
-    public class POPUP : System.Windows.Controls.Primitives.Popup
+    public class CustomPropertyPopup : System.Windows.Controls.Primitives.Popup
     {
         /// <summary>
         /// Appended to every picked header, e.g. "Material" becomes "Material_TBX_Cust_Prop".
