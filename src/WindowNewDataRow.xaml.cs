@@ -113,8 +113,9 @@ namespace ToolboxConfiguration
                     // Blank values are skipped, so those cells keep the column default.
                     if (!String.IsNullOrEmpty(item.FieldValue))
                     {
-                        // A comma is read as the decimal point, so "2,5" is stored as 2.5. Other
-                        // values are stored as text and converted by the column.
+                        // A comma in a value with no point is read as the decimal point, so "2,5"
+                        // is stored as 2.5. Other values, such as "1,234.5", are stored as text and
+                        // converted by the column.
                         if (item.FieldType.FullName.Equals("System.Double"))
                         {
                             if (item.FieldValue.Contains(",") && !item.FieldValue.Contains("."))
