@@ -43,6 +43,8 @@ namespace ToolboxConfiguration
                                 this._allow_edit_favorites = false;
                             if ((operations & 128L) != 128L)
                                 this._allow_config_name_edit = false;
+                            if ((operations & 256L) != 256L)
+                                this._allow_3dexperience_save = false;
                             this._password = CPWEncrypt.DecryptString(recordset.GetFieldValue("field1"));
                             this._secret_question = CPWEncrypt.DecryptString(recordset.GetFieldValue("field2"));
                             this._secret_answer = CPWEncrypt.DecryptString(recordset.GetFieldValue("field3"));
@@ -124,6 +126,8 @@ namespace ToolboxConfiguration
                 operations |= 64L;
             if (this._allow_config_name_edit)
                 operations |= 128L;
+            if (this._allow_3dexperience_save)
+                operations |= 256L;
 
             //make sure this works when changing databases, otherwise it
             //won't find the access table if it exists in a different database

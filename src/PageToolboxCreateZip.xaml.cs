@@ -24,6 +24,7 @@ namespace ToolboxConfiguration
 		private const int swCommandFileBrowse = 60043;
 		private bool _popup_open;
 		private string _zip_File_folder;
+		private string _zip_errors = "";
 		public PageToolboxCreateZip()
 		{
 			this.InitializeComponent();
@@ -229,6 +230,7 @@ namespace ToolboxConfiguration
 			else
 				zipFileName = _zip_File_folder;
 
+			_zip_errors = "";
 			DiskFile zipFile = new DiskFile(zipFileName);
 			if (zipFile.Exists)
 				zipFile.Delete();
@@ -254,6 +256,8 @@ namespace ToolboxConfiguration
 			zipCreator.Close();
 			string msg = "";
 			msg = string.Format(this.App.GetResourceString(ResourceStrings.textZipFileCreated), _zip_File_folder);
+			if (_zip_errors.Length > 0)
+				msg = "Files not added to " + _zip_File_folder + ":\n" + _zip_errors;
 			TbMessageBox.Show(msg);
 		}
 
@@ -334,18 +338,27 @@ namespace ToolboxConfiguration
 								File.Copy(fullFileName, newFileName, true);
 								DiskFile tempFile=new DiskFile(newFileName);
 								tempFile.CopyTo(zipFolder, false);
-							}	
+							}
+							else
+							{
+								throw;
+							}
 						}
-						// Reopens only if this iteration closed the database. Any other exception
-						// skips the file silently.
+					}
+					catch (Exception ex)
+					{
+						// A file that could not be added is named in the closing message.
+						_zip_errors += fullFileName + ": " + ex.Message + "\n";
+					}
+					finally
+					{
+						// Reopens only if this iteration closed the database, also after a
+						// failed copy.
 						if (reopenDB)
                         {
 							string errMsg = "";
 							App.Database.Open(false, ref errMsg);
 						}
-					}
-					catch (Exception)
-					{
 					}
 				}
 			}

@@ -322,15 +322,17 @@ namespace ToolboxConfiguration
                                     string sCreateSql = "CREATE TABLE [" + sNewTableName + "](" + sCreateString + ")";
 
                                     // If the CREATE fails, the INSERT still runs. Both statements
-                                    // write any error into sErrorMessage, and exceptions are
-                                    // swallowed so the next table is still copied.
+                                    // write any error into sErrorMessage, and a failure of either
+                                    // ends the copy below.
                                     bSucceeded = _all_stds.Database.ExecuteSQL(sCreateSql, ref sErrorMessage);
 
                                     string sFillSql = "INSERT INTO [" + sNewTableName + "] SELECT * FROM [" + sOriginalTableName + "]";
-                                    _all_stds.Database.ExecuteSQL(sFillSql, ref sErrorMessage);
+                                    bSucceeded = _all_stds.Database.ExecuteSQL(sFillSql, ref sErrorMessage) && bSucceeded;
                                 }
-                                catch (Exception)
+                                catch (Exception e)
                                 {
+                                    sErrorMessage = e.Message;
+                                    bSucceeded = false;
                                 }
                             }
                             else
@@ -341,6 +343,10 @@ namespace ToolboxConfiguration
 
                                 bSucceeded = _all_stds.Database.ExecuteSQL(sSql, ref sErrorMessage);
                             }
+                            // A table that was not copied leaves the standard unmade: no record
+                            // points at it.
+                            if (!bSucceeded)
+                                return false;
                         }
                     } // foreach row
 
@@ -498,8 +504,8 @@ namespace ToolboxConfiguration
                     }
                     App.Settings.SmartFasteners = null;
                     App.Settings.updateSmartFasteners();
-                    // The method returns true once no exception escapes. Failed statements show
-                    // only in sErrorMessage.
+                    // The method returns true once every table was copied and no exception
+                    // escapes.
                     return true;
                  }   // rsAllStds
             }   // rsStd

@@ -227,9 +227,9 @@ namespace ToolboxConfiguration
                 if (_pdm != null && _pdm.IsValid())
                 {
                     long iDisableFlag = 0;
-                    // Only master mode marks the master read-only and passes flag 2. Copy mode
-                    // writes only to copies, so it passes 0.
-                    if (!App.Settings.CreateParts)
+                    // Only copy mode marks the master read-only and passes flag 2; it writes only
+                    // to copies. Master mode writes the master, so it passes 0.
+                    if (App.Settings.CreateParts)
                     { // If we won't need to write on the master part, mark as readonly in the vault, so it can't be checked out by anyone else while we have it open
                         File.SetAttributes(_master_filename, FileAttributes.ReadOnly);
                         iDisableFlag = 2;
@@ -574,11 +574,11 @@ namespace ToolboxConfiguration
             }
             try
             {
-                // The value is parsed with en-US rules, so "." is always the decimal point
-                // whatever the machine's culture. A value that cannot be parsed is ignored and the
-                // dimension stays unchanged.
+                // The value is parsed with en-US rules after decimal commas become points, so
+                // "2,5" is 2.5 whatever the machine's culture. A value that cannot be parsed is
+                // ignored and the dimension stays unchanged.
                 System.Globalization.CultureInfo provider = new CultureInfo("en-US");
-                double dDecimalValue = Double.Parse(sValue, provider);
+                double dDecimalValue = Double.Parse(sValue.Replace(",", "."), provider);
                 pDim.SetValue2((double)dDecimalValue, (int)swInConfigurationOpts_e.swThisConfiguration);
             }
             catch (Exception)

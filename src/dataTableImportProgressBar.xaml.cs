@@ -136,10 +136,13 @@ namespace ToolboxConfiguration
         }
         /// <summary>
         /// The window closes after every run, including one stopped by validation errors or an
-        /// exception. The caller reads the outcome from errorDesciption and the table list.
+        /// exception, which is added to errorDesciption. The caller reads the outcome from
+        /// errorDesciption and the table list.
         /// </summary>
         private void _worker_thread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+                errorDesciption.AddError(e.Error.Message, "", "", iExcelPath);
             Close();
         }
         private void _worker_thread_DoWork(object sender, DoWorkEventArgs e)
@@ -535,8 +538,9 @@ namespace ToolboxConfiguration
                 workBook = null;
                 workBooks = null;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                errorDesciption.AddError(ex.Message, "", "", fileName);
                 workBooks.Close();
 
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(workBook);
@@ -891,7 +895,14 @@ namespace ToolboxConfiguration
                         datatable.TableName = worksheet.Name;
                         Excel.Range last = worksheet.UsedRange;
                         Int32 intRowCount = 0, intColumnCount = 0;
-                        Object[,] values = (object[,])last.Value2;
+                        // A single used cell gives a value instead of an array, so it is put
+                        // into a 1-based array of its own.
+                        Object[,] values = last.Value2 as object[,];
+                        if (values == null)
+                        {
+                            values = (object[,])Array.CreateInstance(typeof(object), new int[] { 1, 1 }, new int[] { 1, 1 });
+                            values[1, 1] = last.Value2;
+                        }
 
                         intRowCount = values.GetLength(0);
                         if (intRowCount == 0)
@@ -1006,6 +1017,7 @@ namespace ToolboxConfiguration
             catch(Exception exc)
             {
                 string strMsg = exc.Message;
+                errorDesciption.AddError(strMsg, "", "", sheetName);
             }
             return datatable;
         }

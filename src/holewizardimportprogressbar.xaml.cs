@@ -121,10 +121,12 @@ namespace ToolboxConfiguration
 
         /// <summary>
         /// This also runs after the catch in DoWork, so the window closes whether or not every
-        /// sheet was read.
+        /// sheet was read. An exception that DoWork lets escape is reported first.
         /// </summary>
         private void _worker_thread_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+                errorDesciption.AddError(e.Error.Message, "", "", iExcelPath);
             Window.GetWindow(this).Close();
         }
 
@@ -151,14 +153,13 @@ namespace ToolboxConfiguration
                     Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, 
                     Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 
-                // This flag is declared outside the sheet loop and never reset. After the first
-                // sheet whose columns do not match, every later sheet skips the content check, the
-                // import and the progress report.
-                bool tableMisMatch = false; 
                 // Only the count of iSelectedSheets is read here; the flags themselves are not.
                 // iTableNameList and lDatabaseTables need at least that many entries.
                 for (int sheetNumber = 0; sheetNumber < iSelectedSheets.Count; sheetNumber++)
                 {
+                    // Reset for each sheet, so a sheet whose columns do not match skips only its
+                    // own content check, import and progress report.
+                    bool tableMisMatch = false; 
                     idataImported = true;
                     string SheetName = iTableNameList[sheetNumber];
                     UpdateLabel(SheetName);
@@ -184,9 +185,8 @@ namespace ToolboxConfiguration
                         if (colName.ToLower().Equals("enabled1") || colName.ToLower().Equals("key"))
                             continue;
                         // If the sheet has fewer columns than expected, NewColumnList[index]
-                        // throws. The outer catch then ends the whole import, and earlier sheets
-                        // stay applied. Extra sheet columns after the expected ones are not
-                        // checked.
+                        // throws. The outer catch then ends the whole import and reports it.
+                        // Extra sheet columns after the expected ones are not checked.
                         if (!colName.ToLower().Equals(NewColumnList[index].ToLower()))
                         {
                             string caption = curTable.Columns[i].Caption;
@@ -404,10 +404,11 @@ namespace ToolboxConfiguration
                 workBook = null;
                 wbooks = null;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // Any exception while reading or checking ends here. Remaining sheets are skipped,
-                // sheets already processed keep their changes, and Excel is still shut down.
+                // the error is reported, and Excel is still shut down.
+                errorDesciption.AddError(ex.Message, "", "", fileName);
                 if (wbooks != null)
                 {
                     wbooks.Close();
@@ -964,8 +965,13 @@ namespace ToolboxConfiguration
                     int rows, cols;
                     Microsoft.Office.Interop.Excel.Range xlrange = worksheet.UsedRange;
                     // Value2 is a 1-based array only when the used range has more than one cell; a
-                    // single cell makes this cast throw.
-                    object[,] values = (object[,])xlrange.Value2;
+                    // single cell is put into such an array of its own.
+                    object[,] values = xlrange.Value2 as object[,];
+                    if (values == null)
+                    {
+                        values = (object[,])Array.CreateInstance(typeof(object), new int[] { 1, 1 }, new int[] { 1, 1 });
+                        values[1, 1] = xlrange.Value2;
+                    }
 
                     rows = values.GetLength(0);
                     if (rows == 0)
@@ -988,8 +994,8 @@ namespace ToolboxConfiguration
                             nCol.ColumnName = (string)values[1, i];
                             Type type = Type.GetType("System.String");
                             // The type comes from the first data row. A sheet with only a header
-                            // row has rows equal to 1, and this index throws.
-                            if (values[2, i] != null)
+                            // row has rows equal to 1 and keeps String.
+                            if (rows >= 2 && values[2, i] != null)
                             {
                                 type = values[2, i].GetType();
                             }

@@ -66,6 +66,7 @@ namespace ToolboxConfiguration.Tests
             ac.SecretAnswer = "a";
             ac.AllowEditContent = false;
             ac.AllowConfigureSettings = false;
+            ac.Allow3dExperienceSave = false;
             Assert.True(ac.Save(ref err), err);
             string stored = "";
             Assert.Equal(4L | 8L | 32L | 64L | 128L, StoredOperations(db, ref stored));
@@ -89,7 +90,7 @@ namespace ToolboxConfiguration.Tests
             ac.SecretQuestion = "q";
             ac.SecretAnswer = "a";
             Assert.True(ac.Save(ref err), err);
-            Assert.Equal(1L | 4L | 8L | 16L | 32L | 64L | 128L, StoredOperations(db, ref stored));
+            Assert.Equal(1L | 4L | 8L | 16L | 32L | 64L | 128L | 256L, StoredOperations(db, ref stored));
         }
     }
 }
